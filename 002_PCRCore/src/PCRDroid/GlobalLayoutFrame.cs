@@ -1,0 +1,36 @@
+using System;
+using Android.Content;
+using Android.Gms.Common.Apis;
+using Android.Gms.Location;
+using Android.Runtime;
+using Java.Lang;
+using PCRDroid.Stubs;
+using PCRDroid.Util;
+
+namespace PCRDroid
+{
+    /// <summary>
+    /// Runs the given action on every global layout pass of the observed view tree.
+    /// </summary>
+    internal class GlobalLayoutFrame :Java.Lang.Object, Android.Views.ViewTreeObserver.IOnGlobalLayoutListener
+    {
+        private Action aSnackBar;
+
+        public GlobalLayoutFrame(Action aSnackbar)
+        {
+            aSnackBar = aSnackbar;
+        }
+
+        public void Dispose()
+        {
+        }
+
+        public void OnGlobalLayout()
+        {
+            // With a null action, layout passes do nothing.
+            if (aSnackBar != null)
+                aSnackBar();
+        }
+    }
+    
+}

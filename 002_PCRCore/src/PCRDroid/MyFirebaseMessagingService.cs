@@ -1,0 +1,76 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Media;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Widget;
+using Firebase.Iid;
+using Firebase.Messaging;
+using Android.Gms.Extensions;
+using Java.IO;
+using Javax.Xml.Parsers;
+using Microsoft.AppCenter.Crashes;
+using PCRCore.Util;
+using PCRDroid.Implementacoes.GPS;
+using PCRDroid.Stubs;
+using PCRDroid.Util;
+using PCRInterfaceServices;
+using Application = Android.App.Application;
+
+namespace PCRDroid
+{
+    [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" }), Service( Exported = true, DirectBootAware = true,Enabled=true) ]
+    class MyFirebaseMessagingService : FirebaseMessagingService
+    {
+        // Log entries use the PCRService type name as their tag.
+        static readonly string TAG = typeof(PCRDroid.Services.PCRService).FullName;
+        public override void OnMessageReceived(Firebase.Messaging.RemoteMessage message)
+        {
+	        try
+	        {
+		        base.OnMessageReceived(message);
+		        
+		        Log.Info(TAG, "Recebi uma notificação");
+		        
+		        // A null message is reported to App Center and dropped before the location service
+		        // is started.
+		        if (message == null)
+		        {
+			        BaseAppCenter.AppCrash(new NullReferenceException(), "MyFirebaseMessagingService", "Notificação do firebase veio nulo");
+			        return;
+		        }
+			    
+		        // The location foreground service runs only while this message is loaded and
+		        // handled.
+		        StubGPS.CarregaForegroundService(this);
+	
+		        Log.Info(TAG, "Carreguei gps pela OnMessageReceived");
+			    
+			    StubPushNotifications.Carregar(true);
+			    
+			    Log.Info(TAG, "Carreguei stubPushNotification");
+			    
+			    StubPushNotifications.ReceberMensagem(message, this);
+			    
+			    Log.Info(TAG, "Passe pelo receber messagem");
+			    
+			    // This is reached only when none of the steps above threw.
+			    StubGPS.Dispose(this);
+			    
+			    Log.Info(TAG, "Descarreguei GPS");
+	        }
+	        catch (Exception e)
+	        {
+		        // Failures are reported and logged, never rethrown out of OnMessageReceived.
+		        Crashes.TrackError(e);
+		        Log.Error(TAG,e.StackTrace);
+	        }
+        }
+        
+        public  void SendNotificatios(string body, string Header)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Android.Content;
+using AndroidX.Core.App;
+using PCRDroid.Enumeradores;
+
+namespace PCRDroid
+{
+    /// <summary>
+    /// Indefinido is 0, so an unset value reads as undefined.
+    /// </summary>
+    public enum eBroadcast
+    {
+        Indefinido,
+        LigaAvisoPertoLocalAtual,
+        DesligaAvisoPertoLocalAtual,
+        DistanciaLocal
+    }
+}
