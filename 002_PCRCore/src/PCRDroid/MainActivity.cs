@@ -9,7 +9,6 @@ using System.Diagnostics;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Networking;
 using Microsoft.AppCenter;
-using PCRCore.Entidades;
 using PCRDroid.Enumeradores;
 using PCRDroid.Implementacoes.GPS;
 using PCRDroid.Implementacoes.MediaPlayers;
@@ -19,27 +18,21 @@ using PCRDroid.Interface.Fragments;
 using PCRDroid.Services;
 using PCRDroid.Stubs;
 using PCRDroid.Util;
-using TRUEChecklistApp.Platforms.Android.Analitycs;
+using LanlaRo.Platforms.Android.Analitycs;
 using Resource = PCRMauiApp.Resource;
 using Java.Interop;
 using Firebase.Messaging;
 using Android.Gms.Extensions;
 using Firebase.Installations;
 using PCRCore.Interfaces;
-using PCRCore.Views.IContractMain;
+using static PCRCore.Views.IContractMain;
 using PCRCore.Facades;
 using Microsoft.AppCenter.Crashes;
-using PCRCore.Complementos;
 using PCRDroid.Implementacoes;
 using Android.Locations;
 using Android.Media;
 using Android.Widget;
-using PCRCore.Dtos;
-using PCRDroid.Services.DiarioBordo;
-using PCRCore.Utilidades;
 using static PCRDroid.Services.GPSServico;
-using TRUEChecklistApp.Platforms.Android.Analitycs.Dto;
-using PCRDroid.Stubs.Background;
 
 namespace PCRDroid
 {

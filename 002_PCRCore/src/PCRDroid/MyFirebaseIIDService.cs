@@ -8,7 +8,6 @@ using Android.Widget;
 using Firebase.Iid;
 using Firebase.Messaging;
 using PCRDroid.Stubs;
-using PCRInterfaceServices;
 
 namespace PCRDroid
 {

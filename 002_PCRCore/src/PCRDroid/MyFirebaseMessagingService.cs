@@ -16,7 +16,6 @@ using PCRCore.Util;
 using PCRDroid.Implementacoes.GPS;
 using PCRDroid.Stubs;
 using PCRDroid.Util;
-using PCRInterfaceServices;
 using Application = Android.App.Application;
 
 namespace PCRDroid

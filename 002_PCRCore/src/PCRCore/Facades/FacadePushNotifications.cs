@@ -5,6 +5,7 @@ using PCRCore.BLL.Settings;
 using System.Collections.Generic;
 using PCRCore.Repository;
 using PCRCore.BLL;
+using PCRCore.Enumeradores;
 using System.Linq;
 using Microsoft.AppCenter.Crashes;
 using System;
@@ -175,7 +176,7 @@ namespace PCRCore.Facades
                         {
                             string dominio = listaServidores.ElementAt(i).Dominio;
 
-                            await repositoryDispositivo.AtualizaRegistroFCM(uid, fCMData, dominio);
+                            repositoryDispositivo.AtualizaRegistroFCM(uid, fCMData, dominio);
                         }
                         catch (Exception ex)
                         {
@@ -219,13 +220,13 @@ namespace PCRCore.Facades
         {
             switch (notificacao.Tipo)
             {
-                case (int)ModoNotificacao.Emergencia:
+                case (int)EnumTipoNotificacao.AlertaPcr:
                     if (!sOperacionalIOS)
                         AlertaPCRDroid(notificacao, args);
                     else
                         AlertaPCRiOS(notificacao);
                     break;
-                case (int)ModoNotificacao.FimTurno:
+                case (int)EnumTipoNotificacao.RetiraTopicRegiao:
                     if (!sOperacionalIOS)
                     {
                         // On Android the notification is stored in DadosNotificacaoDesativa before

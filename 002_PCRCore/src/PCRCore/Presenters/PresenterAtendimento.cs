@@ -7,7 +7,7 @@ using PCRCore.Enumeradores;
 using PCRCore.Interfaces;
 using PCRCore.Repository.PCR;
 using PCRCore.Views;
-using PCRCore.Views.IContractAtendimentoView;
+using static PCRCore.Views.IContractAtendimentoView;
 using PCRCore.Facades;
 using static PCRCore.Views.IContractAtendimentoView.IAtendimentoView;
 

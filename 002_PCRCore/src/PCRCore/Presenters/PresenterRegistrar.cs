@@ -6,7 +6,7 @@ using PCRCore.Facades;
 using PCRCore.Interfaces;
 using PCRCore.Repository;
 using PCRCore.Util;
-using PCRCore.Views.IContractRegistrarView;
+using static PCRCore.Views.IContractRegistrarView;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -6,7 +6,6 @@ using PCRCore.DTO;
 using PCRCore.BLL.Settings;
 using CalriLin.Broker;
 using PCRCore.Facades;
-using PCRCore.Util.Device;
 using static PCRCore.BLL.Settings.SettingsManager;
 using PCRCore.Exceptions;
 using static System.Net.WebRequestMethods;

@@ -133,7 +133,7 @@ namespace PCRDroid.Services
         {
             if (status == Availability.Available)
             {
-                Util.ConstantsAndroid.statusGPS = true;
+                ConstantsAndroid.statusGPS = true;
             }
             else
             {

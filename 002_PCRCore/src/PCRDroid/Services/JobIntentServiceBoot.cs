@@ -4,7 +4,6 @@ using Android.OS;
 using AndroidX.Core.App;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Facades;
-using PCRCore.Repositorios.Implementacoes;
 using PCRDroid.Implementacoes.Storage;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using PCRCore.Util.Abertura;
 
 namespace PCRCore.Util.Contantes
 {

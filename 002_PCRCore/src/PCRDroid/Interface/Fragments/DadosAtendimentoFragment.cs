@@ -17,18 +17,13 @@ using AndroidX.RecyclerView.Widget;
 using PCRCore.BLL.Settings;
 using PCRCore.DTO;
 using PCRCore.Enumeradores;
-using PCRCore.Interfaces.Mapa;
 using PCRCore.Presenters;
 using PCRCore.Util;
 using PCRCore.Views;
-using PCRDroid.Implementacoes.Maps;
 using PCRDroid.Interface.Activitys;
 using PCRDroid.Services;
 using PCRDroid.Util;
-using PCRDroid.Util.Storage;
-using PCRDroid.Util.Storage.Credenciais;
 using System.Threading.Tasks;
-using LanlaRo.Interfaces.IGerenciadorDisplay.Dialog;
 using LanlaRo.Platforms.Android.Analitycs;
 using static PCRCore.Views.IContractAtendimentoView;
 

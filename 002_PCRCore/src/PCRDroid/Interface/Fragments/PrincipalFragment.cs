@@ -21,8 +21,6 @@ using PCRDroid.Interface.Activitys;
 using PCRDroid.Interface.Fragments.Adapters;
 using PCRDroid.Stubs;
 using PCRDroid.Util;
-using PCRDroid.Util.Storage;
-using PCRDroid.Util.Storage.Credenciais;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

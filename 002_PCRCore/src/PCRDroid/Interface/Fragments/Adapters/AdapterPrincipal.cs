@@ -26,7 +26,7 @@ namespace PCRDroid.Interface.Fragments.Adapters {
             var groupByDddTelefone = cadastros.GroupBy(v => ("(" + v.DDD?.Trim() + ") " + v.Celular?.Trim()))
                 .Select(g => new { telefones = g.Key, central =
                 g.Select(v => v.Central?.Trim()).Aggregate((atual, proxima) => atual != "" ? atual + "\n" + proxima : "")});
-            // Item1 is the centre text and Item2 the phone, and OnBindViewHolder keeps that order.
+            // Item1 is the centre text and Item2 the phone.
             var linqList = groupByDddTelefone.Select(c => new Tuple<string, string>(c.central, c.telefones));
             informacoes = new List<Tuple<string, string>>(linqList);
         }
@@ -36,8 +36,8 @@ namespace PCRDroid.Interface.Fragments.Adapters {
         /// </summary>
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position) {
             AdapterPrincipalViewHolder vh = holder as AdapterPrincipalViewHolder;
-            vh.TvFone.Text = informacoes[position].Item1;
-            vh.TvCentral.Text = informacoes[position].Item2;
+            vh.TvFone.Text = informacoes[position].Item2;
+            vh.TvCentral.Text = informacoes[position].Item1;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType) {

@@ -1,0 +1,111 @@
+using PCRInterfaceService;
+using PCRInterfaceService.Enumeradores;
+using PCRInterfaceService.V2_16_0.DataContracts;
+using Xunit;
+
+namespace PCR.Tests.Libraries
+{
+    /// <summary>
+    /// PCRConnectorWCF against the dispatch stand-in. Each test uses its own installations and cases
+    /// (1002, 1003, 1004, 2001).
+    /// </summary>
+    [Collection("servers")]
+    public class PCRInterfaceServiceTests
+    {
+        readonly ServersFixture servers;
+
+        public PCRInterfaceServiceTests(ServersFixture servers)
+        {
+            this.servers = servers;
+        }
+
+        static PCRConnectorWCF Connector(string dominio = null) =>
+            new PCRConnectorWCF(ServersFixture.Despacho + (dominio == null ? "" : "?dominio=" + dominio), "", "", 10, 10, 10, 10);
+
+        static void AssertErro(eCodigoMensagem codigo, DCErro erro) => Assert.Equal((int)codigo, erro?.Codigo);
+
+        [Fact]
+        public void ConnectorRegistersTheDeviceAndTakesACaseThroughItsStages()
+        {
+            var pcr = Connector();
+            Assert.Equal("2.16.0", pcr.VersaoServico());
+
+            var registro = pcr.RegistraDispositivo("SP5678", "lib-fluxo");
+            Assert.Null(registro.Erro);
+            Assert.Equal(("Bruno Lima", "regiao_sp", "Central SP"), (registro.Voluntario.Nome, registro.Voluntario.FCMTopico, registro.Voluntario.Central));
+            Assert.Equal("Bruno Lima", pcr.ConsultaDispositivo("lib-fluxo").Voluntario.Nome);
+            Assert.Null(pcr.AtualizaRegistroFCM("lib-fluxo", new DCFCMData { Identificador = "lib-fluxo", FCMRegistrationID = "token" }).Erro);
+
+            var aceite = pcr.AceitaPCR("lib-fluxo", 1002);
+            Assert.Null(aceite.Erro);
+            Assert.Equal(("Helena Costa", "58", "F"), (aceite.Info.Paciente.Nome, aceite.Info.Paciente.Idade, aceite.Info.Paciente.Sexo));
+            Assert.Equal((-23.5505m, -46.6333m), (aceite.Info.Local.Latitude, aceite.Info.Local.Longitude));
+            Assert.Equal(("Pedro Costa", "1133334444"), (aceite.Info.Solicitante, aceite.Info.TelefoneCentral));
+            Assert.Null(pcr.ACaminhoPCR("lib-fluxo", 1002).Erro);
+            Assert.Null(pcr.NoLocalPCR("lib-fluxo", 1002).Erro);
+            Assert.Null(pcr.ConfirmaPCR("lib-fluxo", 1002).Erro);
+        }
+
+        [Fact]
+        public void UnknownKeysAndDevicesComeBackInErro()
+        {
+            var pcr = Connector();
+            AssertErro(eCodigoMensagem.ChaveInexistente, pcr.RegistraDispositivo("XX0000", "lib-erro").Erro);
+            var consulta = pcr.ConsultaDispositivo("lib-erro");
+            AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, consulta.Erro);
+            Assert.Equal("Dispositivo não registrado.", consulta.Erro.Mensagem);
+            AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, pcr.AtualizaRegistroFCM("lib-erro", new DCFCMData()).Erro);
+        }
+
+        [Fact]
+        public void EachCentreKnowsOnlyItsOwnKeysAndRegistrations()
+        {
+            AssertErro(eCodigoMensagem.ChaveInexistente, Connector("pcrsp").RegistraDispositivo("RJ1234", "lib-centrais").Erro);
+            Assert.Null(Connector("pcrsp").RegistraDispositivo("SP1234", "lib-centrais").Erro);
+            Assert.Null(Connector("pcrrj").RegistraDispositivo("RJ1234", "lib-centrais").Erro);
+            Assert.Equal("Ana Souza", Connector("pcrsp").ConsultaDispositivo("lib-centrais").Voluntario.Nome);
+            Assert.Equal("Carla Mendes", Connector("pcrrj").ConsultaDispositivo("lib-centrais").Voluntario.Nome);
+
+            servers.Command("unregister lib-centrais");
+            AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, Connector("pcrsp").ConsultaDispositivo("lib-centrais").Erro);
+        }
+
+        [Fact]
+        public void OnlyTheHolderActsOnACaseUntilItIsFreedOrClosed()
+        {
+            var pcr = Connector();
+            pcr.RegistraDispositivo("SP1234", "lib-a");
+            pcr.RegistraDispositivo("SP5678", "lib-b");
+
+            Assert.Null(pcr.RecusaPCR("lib-b", 1003).Erro);
+            Assert.Null(pcr.AceitaPCR("lib-a", 1003).Erro);
+            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.AceitaPCR("lib-b", 1003).Erro);
+            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.ConfirmaPCR("lib-b", 1003).Erro);
+            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.ACaminhoPCR("lib-b", 1003).Erro);
+            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.DesistePCR("lib-b", 1003).Erro);
+
+            Assert.Null(pcr.DesistePCR("lib-a", 1003).Erro);
+            Assert.Null(pcr.AceitaPCR("lib-b", 1003).Erro);
+
+            servers.Command("close 1003");
+            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.ConfirmaPCR("lib-b", 1003).Erro);
+            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.RecusaPCR("lib-a", 1003).Erro);
+
+            // A case of a centre the device is not registered with.
+            AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, pcr.AceitaPCR("lib-a", 2001).Erro);
+        }
+
+        [Fact]
+        public void StagesOutOfOrderAreRefused()
+        {
+            var pcr = Connector();
+            pcr.RegistraDispositivo("SP1234", "lib-ordem");
+            Assert.Null(pcr.AceitaPCR("lib-ordem", 1004).Erro);
+
+            AssertErro(eCodigoMensagem.PCRErroDeFluxo, pcr.NoLocalPCR("lib-ordem", 1004).Erro);
+            Assert.Null(pcr.ACaminhoPCR("lib-ordem", 1004).Erro);
+            AssertErro(eCodigoMensagem.PCRErroDeFluxo, pcr.ACaminhoPCR("lib-ordem", 1004).Erro);
+            Assert.Null(pcr.NoLocalPCR("lib-ordem", 1004).Erro);
+        }
+    }
+}
