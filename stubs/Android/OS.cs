@@ -42,7 +42,7 @@ namespace Android.OS
 
         internal void Post(Action work, long delayMillis)
         {
-            lock (queue) { queue.Add((Now + Math.Max(0, delayMillis), seq++, work)); Monitor.PulseAll(queue); }
+            lock (queue) { if (!stopped) queue.Add((Now + Math.Max(0, delayMillis), seq++, work)); Monitor.PulseAll(queue); }
         }
 
         internal void Quit() { lock (queue) { stopped = true; queue.Clear(); Monitor.PulseAll(queue); } }
@@ -75,6 +75,7 @@ namespace Android.OS
         internal T Invoke<T>(Func<T> f)
         {
             if (OnThread) return f();
+            lock (queue) if (stopped) throw new InvalidOperationException("the device is stopped");
             var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
             Post(() => { try { done.SetResult(f()); } catch (Exception e) { done.SetException(e); } }, 0);
             return done.Task.GetAwaiter().GetResult();

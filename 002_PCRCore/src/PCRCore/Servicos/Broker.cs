@@ -135,7 +135,7 @@ namespace PCRCore.Servicos
 
         public static bool DeleteTodaListaServidor()
         {
-            return FacadeStorageProvider.Remover<List<PCRCore.BLL.ServidorEFCM>>();
+            return FacadeStorageProvider.Remover<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
         }
 
         /// <summary>

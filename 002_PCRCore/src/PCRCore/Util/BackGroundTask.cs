@@ -66,7 +66,7 @@ namespace PCRCore.Util
         /// MyOnCredencialExceptionWithDominio.
         /// </summary>
         public BackGroundTask(
-            System.Action myOnPreExecute,
+            System.Action taskToExecute,
             System.Action<CancellationToken> myRunInBackGround,
             System.Action myOnPostExecute,
             System.Action myOnCancel,
@@ -78,7 +78,7 @@ namespace PCRCore.Util
             System.Action<string> myOnPermissaoException = null,
         int cancelAfterMiliseconds = 20000)
         {
-            this.MyOnPreExecute = myOnPreExecute;
+            this.MyOnPreExecute = taskToExecute;
             this.MyRunInBackGround = myRunInBackGround;
             this.MyOnPostExecute = myOnPostExecute;
             this.MyOnCancel = myOnCancel;

@@ -42,11 +42,13 @@ namespace PCRDroid.Services
                         {
                             Android.Util.Log.Info(TAG, "ProcessaPushPCR: Nova notificação de tipo PCR recebida.");
                             ProcessaPushPCR();
+                            StubPushNotifications.ResetNovaPushTipoPCR();
                         }
                         else if (StubPushNotifications.NovaPushTipoDesativa())
                         {
                             Android.Util.Log.Info(TAG, "ProcessaPushDesativa: Nova notificação para desativar recebida.");
                             ProcessaPushDesativa();
+                            StubPushNotifications.ResetNovaPushTipoDesativa();
                         }
 
                         handler.PostDelayed(runnable, 5000);

@@ -1,0 +1,89 @@
+using PCR.Tests.Libraries;
+using PCRCore;
+using PCRCore.BLL;
+using PCRCore.BLL.Settings;
+using PCRCore.DTO;
+using PCRCore.Exceptions;
+using PCRCore.Facades;
+using PCRCore.Servicos;
+using PCRInterfaceService.V2_16_0.DataContracts;
+using Xunit;
+
+namespace PCR.Tests.App
+{
+    /// <summary>
+    /// Rules of the app's core that its jobs rest on, run on its own classes with storage in memory.
+    /// </summary>
+    [Collection("servers")]
+    public class RegrasTests
+    {
+        static AppSettings Settings => SettingsManager.Settings;
+
+        public RegrasTests()
+        {
+            SettingsManager.InicializaSettingsManager();
+            FacadeStorageProvider.Carrega(new MemoryStorage());
+        }
+
+        static void Cache(string dominio, string uri, DateTime validade) =>
+            Broker.SalvaTodaListaServidor(new List<ServidorEFCM> { new ServidorEFCM(dominio, "u", "p", uri, validade, "topico") });
+
+        [Fact]
+        public void BrokerAnswersFromItsCacheUntilTheEntryExpires()
+        {
+            Cache("pcrsp", "http://cache.invalid/", DateTime.Now.AddMinutes(5));
+            Assert.Equal("http://cache.invalid/", Broker.RecuperaServidorDominio("pcrsp", false).Uri);
+
+            var atual = Broker.RecuperaServidorDominio("pcrsp", true);
+            Assert.StartsWith(ServersFixture.Despacho, atual.Uri);
+            Assert.Equal(("centralsp", "senha-sp"), (atual.UserName, atual.Password));
+
+            Cache("pcrsp", "http://cache.invalid/", DateTime.Now.AddMinutes(-1));
+            var renovado = Broker.RecuperaServidorDominio("pcrsp", false);
+            Assert.StartsWith(ServersFixture.Despacho, renovado.Uri);
+            Assert.True(renovado.Validade > DateTime.Now.AddMinutes(Settings.BrokerPrazoEmMinutos - 1));
+        }
+
+        [Fact]
+        public void BrokerRefusesEmptyAndUnknownDomains()
+        {
+            Assert.Throws<ServidorException>(() => Broker.RecuperaServidorDominio("", false));
+            var erro = Assert.Throws<ServidorException>(() => Broker.RecuperaServidorDominio("pcrxx", false));
+            Assert.Equal(Settings.ServidorException, erro.Message);
+        }
+
+        [Theory]
+        [InlineData(100, typeof(ValidationException))]
+        [InlineData(101, typeof(CredencialException))]
+        [InlineData(102, typeof(PcrException))]
+        [InlineData(103, typeof(PcrException))]
+        [InlineData(300, typeof(ErroException))]
+        [InlineData(0, typeof(ErroException))]
+        public void ServiceErrorCodesBecomeTheirExceptions(int codigo, Type excecao)
+        {
+            var erro = Assert.ThrowsAny<Exception>(() => ExceptionHandler.LancarExcecoesEnumerador(new DCErro { Codigo = codigo, Mensagem = "m" }));
+            Assert.Equal(excecao, erro.GetType());
+            Assert.Equal("m", erro.Message);
+        }
+
+        [Fact]
+        public void CaseInProgressExpiresADayAfterAcceptance()
+        {
+            Assert.False(new PCREmAtendimento("pcrsp", 1, null, DateTime.Now.AddHours(-23.9)).Expirado);
+            Assert.True(new PCREmAtendimento("pcrsp", 1, null, DateTime.Now.AddHours(-24)).Expirado);
+        }
+
+        [Fact]
+        public void PatientListRemembersCodesAndDropsTheOldestAtItsLimit()
+        {
+            Assert.False(FacadePushNotifications.ExisteCodigoPaciente(7));
+            for (int codigo = 1; codigo <= Settings.TamanhoListaCodPaciente; codigo++)
+                FacadePushNotifications.AddPacienteLista(codigo);
+
+            var lista = FacadeStorageProvider.Recuperar<List<int>>(Settings.KeyListaCodPaciente);
+            Assert.Equal(Settings.TamanhoListaCodPaciente - 1, lista.Count);
+            Assert.False(FacadePushNotifications.ExisteCodigoPaciente(1));
+            Assert.True(FacadePushNotifications.ExisteCodigoPaciente(Settings.TamanhoListaCodPaciente));
+        }
+    }
+}
