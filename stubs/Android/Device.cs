@@ -263,10 +263,11 @@ public sealed class Device
 
     (string, Task) RefreshToken()
     {
-        lock (Store) { Store.Token = NewToken(); Save(); }
-        if (ServiceFor("com.google.firebase.INSTANCE_ID_EVENT") is not { } type) return ("token refreshed; no instance id service", null);
+        string token;
+        lock (Store) { token = Store.Token = NewToken(); Save(); }
+        if (ServiceFor("com.google.firebase.INSTANCE_ID_EVENT") is not { } type) return ("token refreshed: " + token + "; no instance id service", null);
         var service = (Firebase.Iid.FirebaseInstanceIdService)Ensure(type);
-        return ("token refreshed", Worker(service.OnTokenRefresh));
+        return ("token refreshed: " + token, Worker(service.OnTokenRefresh));
     }
 
     /// <summary>What the phone shows, one item per line (views indented under their parents).</summary>

@@ -27,17 +27,15 @@ namespace PCR.Tests.App
         [Fact]
         public void RegistrationShowsTheVolunteerSubscribesTheRegionAndSendsTheToken()
         {
-            Assert.IsType<PCRMauiApp.Platforms.Android.MainApplication>(Microsoft.Maui.MauiApplication.Current);
-            Assert.NotNull(Microsoft.Maui.MauiApplication.Current.Services);
-
+            var token = Run("token").Split(": ")[1];
             Registrar("SP1234");
             var tela = Tela();
             Assert.Contains("fragments: PrincipalFragment", tela);
             Assert.Contains("tvFone \"(11) 987654321\"", tela);
             Assert.Contains("tvCentral \"Central SP\"", tela);
             Assert.Contains("\"Voluntário Ativo\"", tela);
-            Assert.Equal(new[] { "regiao_sp" }, device.Topics);
-            Assert.True(SpinWait.SpinUntil(() => servers.Command("list").Contains("token " + device.Token), 10000), servers.Command("list"));
+            Assert.Contains("topics: regiao_sp", tela);
+            Assert.True(SpinWait.SpinUntil(() => servers.Command("list").Contains("chave SP1234 token " + token), 10000), servers.Command("list"));
         }
 
         [Fact]
@@ -54,7 +52,7 @@ namespace PCR.Tests.App
                 Run("dialog Ok");
             }
             Assert.Contains("RegistrarAcessoFragment", Tela());
-            Assert.Empty(device.Topics);
+            Assert.DoesNotContain("topics: regiao_sp", Tela());
         }
 
         [Fact]

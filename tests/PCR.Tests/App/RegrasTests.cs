@@ -85,5 +85,14 @@ namespace PCR.Tests.App
             Assert.False(FacadePushNotifications.ExisteCodigoPaciente(1));
             Assert.True(FacadePushNotifications.ExisteCodigoPaciente(Settings.TamanhoListaCodPaciente));
         }
+
+        [Fact]
+        public void MainApplicationBuildsTheMauiApp()
+        {
+            var aparelho = Android.Device.Start(typeof(PCRMauiApp.MauiProgram).Assembly, Directory.CreateTempSubdirectory("pcr-device-").FullName, launch: false);
+            Assert.IsType<PCRMauiApp.Platforms.Android.MainApplication>(Microsoft.Maui.MauiApplication.Current);
+            Assert.IsType<PCRMauiApp.App>(Microsoft.Maui.MauiApplication.Current.Services.GetService(typeof(Microsoft.Maui.IApplication)));
+            aparelho.Stop();
+        }
     }
 }
