@@ -53,7 +53,10 @@ namespace PCR.Tests.App
             Run("tap btnNoLocalACaminho");
             Esperar("\"Estou no local\" [ongoing]");
             Assert.DoesNotContain("btnNoLocalACaminho", Tela());
-            Assert.Contains("instalacao", servers.Command("list"));
+            Assert.Contains("caso 1001 pcrsp aberto NoLocal titular", servers.Command("list"));
+            Push(1097);
+            Run("wait 1");
+            Assert.DoesNotContain("dialog:", Tela());
 
             Run("back");
             Assert.Contains("Aperta em voltar novamente para fechar o aplicativo.", Tela());
@@ -90,7 +93,7 @@ namespace PCR.Tests.App
             Run("dialog Sim");
             Esperar("dialog: \"PCR Encerrada\"");
             Assert.Contains("fragments: PrincipalFragment", Tela());
-            Assert.DoesNotContain("caso 1006 aceito", servers.Command("list"));
+            Assert.Contains("caso 1006 pcrsp aberto Livre titular -", servers.Command("list"));
         }
 
         [Fact]

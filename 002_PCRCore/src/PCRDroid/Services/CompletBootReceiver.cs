@@ -71,6 +71,9 @@ namespace PCRDroid.Services
                         context.StartService(serviceIntent);
                         Android.Util.Log.Info(LogTag, "CompletBootReceiver: Iniciando PCRService como serviço normal (versão do Android < 8.0).");
                     }
+
+                    // The job wakes the device and keeps PCRService running when a device is stored.
+                    JobIntentServiceBoot.EnqueueWork(context, intent);
                 }
                 catch (System.Exception ex)
                 {
