@@ -84,6 +84,10 @@ namespace PCR.Tests.App
             device.Dispose();
         }
 
-        public void Dispose() => Desligar();
+        public void Dispose()
+        {
+            Desligar();
+            Directory.Delete(dados, true);
+        }
     }
 }
