@@ -35,16 +35,15 @@ namespace PCR.Tests.App
         [Fact]
         public void EndOfShiftUnsubscribesTheRegionAndRemovesItsDevices()
         {
-            var token = Token();
             Registrar("RJ1234");
-            Assert.True(SpinWait.SpinUntil(() => Instalacao(token) != "", 10000));
-            servers.Command("unregister " + Instalacao(token));
+            Run("home");
             Run("push regiao_rj {\"DataEnvio\":\"" + DateTime.Now.ToString("s", CultureInfo.InvariantCulture)
                 + "\",\"FCMTopico\":\"regiao_rj\",\"TagBroker\":\"rj\",\"Tipo\":\"2\",\"title\":\"Fim do turno\",\"body\":\"Obrigado\"}");
+            Assert.True(SpinWait.SpinUntil(() => !Tela().Contains("\"Voluntário Ativo\""), 15000), Tela());
+            Assert.DoesNotContain("topics: regiao_rj", Tela());
+            Run("open");
             Esperar("fragments: RegistrarFragment");
-            var tela = Tela();
-            Assert.DoesNotContain("topics: regiao_rj", tela);
-            Assert.DoesNotContain("Voluntário Ativo", tela);
+            Assert.DoesNotContain("Voluntário Ativo", Tela());
         }
 
         [Fact]

@@ -214,7 +214,7 @@ namespace PCRCore.Facades
         }
 
         /// <summary>
-        /// Types other than Emergencia and FimTurno are ignored.
+        /// Types other than AlertaPcr and RetiraTopicRegiao are ignored.
         /// </summary>
         private static void TratamentoNotificacao(NotificacaoDTO notificacao, bool sOperacionalIOS, object args)
         {
