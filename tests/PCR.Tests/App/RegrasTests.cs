@@ -89,10 +89,12 @@ namespace PCR.Tests.App
         [Fact]
         public void MainApplicationBuildsTheMauiApp()
         {
-            var aparelho = Android.Device.Start(typeof(PCRMauiApp.MauiProgram).Assembly, Directory.CreateTempSubdirectory("pcr-device-").FullName, launch: false);
+            var dados = Directory.CreateTempSubdirectory("pcr-device-").FullName;
+            var aparelho = Android.Device.Start(typeof(PCRMauiApp.MauiProgram).Assembly, dados, launch: false);
             Assert.IsType<PCRMauiApp.Platforms.Android.MainApplication>(Microsoft.Maui.MauiApplication.Current);
             Assert.IsType<PCRMauiApp.App>(Microsoft.Maui.MauiApplication.Current.Services.GetService(typeof(Microsoft.Maui.IApplication)));
             aparelho.Stop();
+            Directory.Delete(dados, true);
         }
     }
 }
