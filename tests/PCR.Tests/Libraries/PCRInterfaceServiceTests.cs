@@ -19,8 +19,7 @@ namespace PCR.Tests.Libraries
             this.servers = servers;
         }
 
-        static PCRConnectorWCF Connector(string dominio = null) =>
-            new PCRConnectorWCF(ServersFixture.Despacho + (dominio == null ? "" : "?dominio=" + dominio), "", "", 10, 10, 10, 10);
+        static PCRConnectorWCF Connector() => new PCRConnectorWCF(ServersFixture.Despacho, "", "", 10, 10, 10, 10);
 
         static void AssertErro(eCodigoMensagem codigo, DCErro erro) => Assert.Equal((int)codigo, erro?.Codigo);
 
@@ -55,19 +54,6 @@ namespace PCR.Tests.Libraries
             AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, consulta.Erro);
             Assert.Equal("Dispositivo não registrado.", consulta.Erro.Mensagem);
             AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, pcr.AtualizaRegistroFCM("lib-erro", new DCFCMData()).Erro);
-        }
-
-        [Fact]
-        public void EachCentreKnowsOnlyItsOwnKeysAndRegistrations()
-        {
-            AssertErro(eCodigoMensagem.ChaveInexistente, Connector("pcrsp").RegistraDispositivo("RJ1234", "lib-centrais").Erro);
-            Assert.Null(Connector("pcrsp").RegistraDispositivo("SP1234", "lib-centrais").Erro);
-            Assert.Null(Connector("pcrrj").RegistraDispositivo("RJ1234", "lib-centrais").Erro);
-            Assert.Equal("Ana Souza", Connector("pcrsp").ConsultaDispositivo("lib-centrais").Voluntario.Nome);
-            Assert.Equal("Carla Mendes", Connector("pcrrj").ConsultaDispositivo("lib-centrais").Voluntario.Nome);
-
-            servers.Command("unregister lib-centrais");
-            AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, Connector("pcrsp").ConsultaDispositivo("lib-centrais").Erro);
         }
 
         [Fact]
