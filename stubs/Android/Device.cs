@@ -20,8 +20,7 @@ namespace Android;
 
 /// <summary>
 /// A stand-in phone running one app. Start(appAssembly, dataDir) boots it; Run(command) does what the
-/// shell does (see Usage) and returns the text to print; WaitFor polls a condition on the main thread;
-/// Stop ends it, so that another device can be started in the same process.
+/// shell does (see Usage) and returns the text to print; Stop ends it, so that another device can be started in the same process.
 /// </summary>
 public sealed class Device
 {
@@ -47,7 +46,7 @@ public sealed class Device
     readonly bool verbose;
     readonly Dictionary<Type, Service> services = new();
     readonly List<(DateTime At, string Text)> toasts = new();
-    readonly List<string> log = new(), errors = new(), external = new();
+    readonly List<string> errors = new(), external = new();
     readonly HashSet<string> denied = new();
     readonly HashSet<Media.MediaPlayer> playing = new();
     readonly Dictionary<string, SharedPreferences> prefs = new();
@@ -77,7 +76,6 @@ public sealed class Device
     public bool NetOn { get; private set; } = true;
     public bool Foreground => foreground;
     public bool AlarmOn { get { lock (playing) return playing.Count > 0; } }
-    public IReadOnlyList<string> Log { get { lock (log) return log.ToList(); } }
     public IReadOnlyList<string> Errors { get { lock (errors) return errors.ToList(); } }
     public IReadOnlyList<string> External { get { lock (external) return external.ToList(); } }
     public IReadOnlyList<string> Topics { get { lock (Store) return Store.Topics.ToList(); } }
@@ -141,20 +139,6 @@ public sealed class Device
         var end = DateTime.UtcNow.AddSeconds(seconds);
         for (int quiet = 0; quiet < 3 && DateTime.UtcNow < end; quiet = Looper.Idle ? quiet + 1 : 0) Thread.Sleep(15);
     }
-
-    /// <summary>Polls the condition on the main thread until it holds or the time is up.</summary>
-    public bool WaitFor(Func<bool> condition, double seconds = 10)
-    {
-        var end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!Looper.Invoke(condition))
-        {
-            if (DateTime.UtcNow > end) return false;
-            Thread.Sleep(50);
-        }
-        return true;
-    }
-
-    public bool WaitForScreen(string text, double seconds = 10) => WaitFor(() => Screen().Contains(text), seconds);
 
     (string, Task) Execute(string cmd, string arg)
     {
@@ -545,7 +529,6 @@ public sealed class Device
 
     internal void AddLog(string line)
     {
-        lock (log) { log.Add(line); if (log.Count > 20000) log.RemoveRange(0, 10000); }
         if (verbose) Console.Error.WriteLine(line);
     }
 

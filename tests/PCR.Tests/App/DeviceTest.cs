@@ -63,12 +63,16 @@ namespace PCR.Tests.App
         protected void Esperar(string texto, double segundos = 15) => Assert.True(EsperarTela(texto, segundos), Tela());
 
         /// <summary>
-        /// Walkthrough, then registration with the key; ends on Principal with the success message closed.
+        /// Walkthrough (on a new device), then registration with the key, from Registrar or Principal;
+        /// ends on Principal with the success message closed.
         /// </summary>
-        protected void Registrar(string chave)
+        protected void Registrar(string chave, bool novo = true)
         {
-            Run("tap btnShookFingerPrints");
-            Run("tap btnShookFingerPrints");
+            if (novo)
+            {
+                Run("tap btnShookFingerPrints");
+                Run("tap btnShookFingerPrints");
+            }
             Run("tap btnRegistrar");
             Run("type etChave " + chave);
             Run("tap btnRegistrar");

@@ -50,11 +50,7 @@ namespace PCR.Tests.App
         public void RefreshedTokenGoesToEverySavedServer()
         {
             Registrar("SP1234");
-            Run("tap btnRegistrar");
-            Run("type etChave RJ5678");
-            Run("tap btnRegistrar");
-            Esperar("Registro efetuado com sucesso!");
-            Run("dialog Ok");
+            Registrar("RJ5678", novo: false);
 
             var token = Token();
             Assert.True(SpinWait.SpinUntil(() => Regex.Matches(servers.Command("list"), "token " + token).Count == 2, 10000), servers.Command("list"));
