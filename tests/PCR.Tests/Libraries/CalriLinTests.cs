@@ -1,6 +1,4 @@
-using System.Security.Cryptography;
 using System.ServiceModel;
-using System.Text;
 using CalriLin;
 using CalriLin.Broker;
 using CalriLin.V2_12_10;
@@ -26,24 +24,13 @@ namespace PCR.Tests.Libraries
 
         static DCServidor ConsultaServidor(string dominio) => new BrokerConnectorWCF(ServersFixture.Broker, "", "", 10, 10, 10, 10).ConsultaServidor(dominio);
 
-        /// <summary>
-        /// The password scheme the app decrypts: base64 of IV and AES-CBC ciphertext, key SHA-256 of the user.
-        /// </summary>
-        static string Decifra(string texto, string usuario)
-        {
-            byte[] dados = Convert.FromBase64String(texto);
-            using var aes = Aes.Create();
-            aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(usuario));
-            return Encoding.UTF8.GetString(aes.DecryptCbc(dados[16..], dados[..16]));
-        }
-
         [Fact]
         public void BrokerAndManagementClientsAnswerFromTheSeed()
         {
             var servidor = ConsultaServidor("pcrsp");
             Assert.Null(servidor.Erro);
             Assert.Equal(("pcrsp", ServersFixture.Despacho + "?dominio=pcrsp", "centralsp"), (servidor.Dominio, servidor.Uri, servidor.Usuario));
-            Assert.Equal("senha-sp", Decifra(servidor.Senha, servidor.Usuario));
+            Assert.Equal("senha-sp", PCRCore.Util.Cryptography.DecryptString(servidor.Senha, servidor.Usuario));
 
             Assert.Equal("2.18.0", new SELDEBEXGestaoServiceServiceClient(Binding, Gestao).VersaoServico());
 
