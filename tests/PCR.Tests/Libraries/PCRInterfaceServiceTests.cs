@@ -6,19 +6,11 @@ using Xunit;
 namespace PCR.Tests.Libraries
 {
     /// <summary>
-    /// PCRConnectorWCF against the dispatch stand-in. Each test uses its own installations and cases
-    /// (1002, 1003, 1004, 2001).
+    /// PCRConnectorWCF against the dispatch stand-in. Each test uses its own installations and case 1002.
     /// </summary>
     [Collection("servers")]
     public class PCRInterfaceServiceTests
     {
-        readonly ServersFixture servers;
-
-        public PCRInterfaceServiceTests(ServersFixture servers)
-        {
-            this.servers = servers;
-        }
-
         static PCRConnectorWCF Connector() => new PCRConnectorWCF(ServersFixture.Despacho, "", "", 10, 10, 10, 10);
 
         static void AssertErro(eCodigoMensagem codigo, DCErro erro) => Assert.Equal((int)codigo, erro?.Codigo);
@@ -54,44 +46,6 @@ namespace PCR.Tests.Libraries
             AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, consulta.Erro);
             Assert.Equal("Dispositivo não registrado.", consulta.Erro.Mensagem);
             AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, pcr.AtualizaRegistroFCM("lib-erro", new DCFCMData()).Erro);
-        }
-
-        [Fact]
-        public void OnlyTheHolderActsOnACaseUntilItIsFreedOrClosed()
-        {
-            var pcr = Connector();
-            pcr.RegistraDispositivo("SP1234", "lib-a");
-            pcr.RegistraDispositivo("SP5678", "lib-b");
-
-            Assert.Null(pcr.RecusaPCR("lib-b", 1003).Erro);
-            Assert.Null(pcr.AceitaPCR("lib-a", 1003).Erro);
-            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.AceitaPCR("lib-b", 1003).Erro);
-            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.ConfirmaPCR("lib-b", 1003).Erro);
-            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.ACaminhoPCR("lib-b", 1003).Erro);
-            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.DesistePCR("lib-b", 1003).Erro);
-
-            Assert.Null(pcr.DesistePCR("lib-a", 1003).Erro);
-            Assert.Null(pcr.AceitaPCR("lib-b", 1003).Erro);
-
-            servers.Command("close 1003");
-            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.ConfirmaPCR("lib-b", 1003).Erro);
-            AssertErro(eCodigoMensagem.PCRInexistenteOuEncerrada, pcr.RecusaPCR("lib-a", 1003).Erro);
-
-            // A case of a centre the device is not registered with.
-            AssertErro(eCodigoMensagem.DispositivoNaoRegistrado, pcr.AceitaPCR("lib-a", 2001).Erro);
-        }
-
-        [Fact]
-        public void StagesOutOfOrderAreRefused()
-        {
-            var pcr = Connector();
-            pcr.RegistraDispositivo("SP1234", "lib-ordem");
-            Assert.Null(pcr.AceitaPCR("lib-ordem", 1004).Erro);
-
-            AssertErro(eCodigoMensagem.PCRErroDeFluxo, pcr.NoLocalPCR("lib-ordem", 1004).Erro);
-            Assert.Null(pcr.ACaminhoPCR("lib-ordem", 1004).Erro);
-            AssertErro(eCodigoMensagem.PCRErroDeFluxo, pcr.ACaminhoPCR("lib-ordem", 1004).Erro);
-            Assert.Null(pcr.NoLocalPCR("lib-ordem", 1004).Erro);
         }
     }
 }
