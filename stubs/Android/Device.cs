@@ -28,6 +28,7 @@ public sealed class Device
         + "push TOPIC JSON | token | gps on|off | gps LAT LON | net on|off | perm NAME on|off | boot | wait SECONDS | quit";
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static Connection connection;
+    static System.Net.IWebProxy proxy;
 
     public static Device Current { get; private set; }
 
@@ -173,6 +174,9 @@ public sealed class Device
                 if (GpsOn) foreach (var l in Listeners()) l.OnLocationChanged(LastLocation(LocationManager.GpsProvider));
                 return ("ok", null);
             case "net" when arg is "on" or "off":
+                // Without network every HTTP call of this process is refused: it goes to a proxy where nothing listens.
+                if (NetOn && arg == "off") (proxy, System.Net.Http.HttpClient.DefaultProxy) = (System.Net.Http.HttpClient.DefaultProxy, new System.Net.WebProxy("http://127.0.0.1:9"));
+                else if (!NetOn && arg == "on") System.Net.Http.HttpClient.DefaultProxy = proxy;
                 NetOn = arg == "on";
                 connection.Changed();
                 return ("ok", null);

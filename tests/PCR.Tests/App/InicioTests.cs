@@ -99,9 +99,10 @@ namespace PCR.Tests.App
 
             Run("net off");
             Run("tap btnRegistrar");
-            Run("type etChave XX99");
+            Run("type etChave SP5678");
             Run("tap btnRegistrar");
             Esperar("txt_internet \"Sem Conexão!\"");
+            Assert.DoesNotContain("chave SP5678 token " + Run("token").Split(": ")[1], servers.Command("list"));
         }
     }
 }
