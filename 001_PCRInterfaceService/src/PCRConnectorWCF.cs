@@ -36,12 +36,38 @@ namespace PCRInterfaceService
 
         /// <summary>
         /// Builds a channel through GetBinding, which carries the timeouts and the Basic credential
-        /// type but none of the message-size quotas or user credentials set in
-        /// GetTransactionService.
+        /// type but none of the message-size quotas set in GetTransactionService; the user name and
+        /// password go to the channel's factory, which closes when the channel does.
         /// </summary>
         public IPCRServiceWCF GetClient()
         {
-            return new ChannelFactory<IPCRServiceWCF>(this.GetBinding(), this.GetEndpoint()).CreateChannel();
+            return CriarCanal(new ChannelFactory<IPCRServiceWCF>(this.GetBinding(), this.GetEndpoint()));
+        }
+
+        private T CriarCanal<T>(ChannelFactory<T> factory)
+        {
+            factory.Credentials.UserName.UserName = this.userName;
+            factory.Credentials.UserName.Password = this.password;
+            T channel = factory.CreateChannel();
+            ((ICommunicationObject)channel).Closed += (s, e) => factory.Close();
+            return channel;
+        }
+
+        /// <summary>
+        /// Closes a client after its call, or aborts it when it can't be closed, so that its channel
+        /// and connection don't stay open.
+        /// </summary>
+        private static void Fechar(object client)
+        {
+            try { ((ICommunicationObject)client).Close(); }
+            catch { ((ICommunicationObject)client).Abort(); }
+        }
+
+        private T Chamar<T>(Func<IPCRServiceWCF_V2_16_0, T> chamada)
+        {
+            IPCRServiceWCF_V2_16_0 client = GetTransactionService_V2_16_0();
+            try { return chamada(client); }
+            finally { Fechar(client); }
         }
         /// <summary>
         /// The scheme test is case-insensitive and checks only the prefix, so any URI starting with
@@ -156,11 +182,13 @@ namespace PCRInterfaceService
         }
 
         /// <summary>
-        /// Opens a new client for each call and never closes it.
+        /// Opens a new client for each call and closes it after the call.
         /// </summary>
         public string VersaoServico()
         {
-            return GetTransactionService().VersaoServico();
+            IPCRServiceWCF client = GetTransactionService();
+            try { return client.VersaoServico(); }
+            finally { Fechar(client); }
         }
 
         #region Versão Frm 2.16.0
@@ -169,7 +197,7 @@ namespace PCRInterfaceService
         /// Same behaviour as GetClient, but typed to the 2.16.0 contract.
         /// </summary>
         public IPCRServiceWCF_V2_16_0 GetClient_V2_16_0() {
-            return new ChannelFactory<IPCRServiceWCF_V2_16_0>(this.GetBinding(), this.GetEndpoint()).CreateChannel();
+            return CriarCanal(new ChannelFactory<IPCRServiceWCF_V2_16_0>(this.GetBinding(), this.GetEndpoint()));
         }
         /// <summary>
         /// Mirrors GetTransactionService exactly, except that it returns the 2.16.0 client; keep
@@ -222,47 +250,47 @@ namespace PCRInterfaceService
         }
 
         /// <summary>
-        /// Each wrapper below creates a new client for that one call. Errors reported by the
+        /// Each wrapper below creates a new client for that one call and closes it after. Errors reported by the
         /// service come back in the response's Erro field, while transport failures surface as
         /// exceptions.
         /// </summary>
         public DCRespRegistraDispositivo RegistraDispositivo(string chave, string instalacao) {
-            return GetTransactionService_V2_16_0().RegistraDispositivo(chave, instalacao);
+            return Chamar(client => client.RegistraDispositivo(chave, instalacao));
         }
 
         public DCRespConsultaDispositivo ConsultaDispositivo(string instalacao) {
-            return GetTransactionService_V2_16_0().ConsultaDispositivo(instalacao);
+            return Chamar(client => client.ConsultaDispositivo(instalacao));
         }
 
         public DCRespGenericaPCR AtualizaRegistroFCM(string instalacao, DCFCMData fcm) {
-            return GetTransactionService_V2_16_0().AtualizaRegistroFCM(instalacao, fcm);
+            return Chamar(client => client.AtualizaRegistroFCM(instalacao, fcm));
         }
 
         public DCRespGenericaPCR ConfirmaPCR(string instalacao, int codPaciente) {
-            return GetTransactionService_V2_16_0().ConfirmaPCR(instalacao, codPaciente);
+            return Chamar(client => client.ConfirmaPCR(instalacao, codPaciente));
         }
 
         /// <summary>
         /// Unlike the other answers, accepting returns the alert details in Info along with Erro.
         /// </summary>
         public DCRespAceitaPCR AceitaPCR(string instalacao, int codPaciente) {
-            return GetTransactionService_V2_16_0().AceitaPCR(instalacao, codPaciente);
+            return Chamar(client => client.AceitaPCR(instalacao, codPaciente));
         }
 
         public DCRespGenericaPCR ACaminhoPCR(string instalacao, int codPaciente) {
-            return GetTransactionService_V2_16_0().ACaminhoPCR(instalacao, codPaciente);
+            return Chamar(client => client.ACaminhoPCR(instalacao, codPaciente));
         }
 
         public DCRespGenericaPCR RecusaPCR(string instalacao, int codPaciente) {
-            return GetTransactionService_V2_16_0().RecusaPCR(instalacao, codPaciente);
+            return Chamar(client => client.RecusaPCR(instalacao, codPaciente));
         }
 
         public DCRespGenericaPCR DesistePCR(string instalacao, int codPaciente) {
-            return GetTransactionService_V2_16_0().DesistePCR(instalacao, codPaciente);
+            return Chamar(client => client.DesistePCR(instalacao, codPaciente));
         }
 
         public DCRespGenericaPCR NoLocalPCR(string instalacao, int codPaciente) {
-            return GetTransactionService_V2_16_0().NoLocalPCR(instalacao, codPaciente);
+            return Chamar(client => client.NoLocalPCR(instalacao, codPaciente));
         }
 
         #endregion

@@ -36,12 +36,17 @@ namespace CalriLin.Broker
         }
 
         /// <summary>
-        /// Returns a raw channel with no credentials set, even for an https URI; the caller owns
-        /// the channel and must close it.
+        /// Returns a raw channel whose factory carries the user name and password; the caller owns
+        /// the channel and must close it, which closes its factory too.
         /// </summary>
         public IBroker GetClient()
         {
-                return new ChannelFactory<IBroker>(GetBinding(), GetEndpoint()).CreateChannel();
+                ChannelFactory<IBroker> factory = new ChannelFactory<IBroker>(GetBinding(), GetEndpoint());
+                factory.Credentials.UserName.UserName = userName;
+                factory.Credentials.UserName.Password = password;
+                IBroker channel = factory.CreateChannel();
+                ((ICommunicationObject)channel).Closed += (s, e) => factory.Close();
+                return channel;
         }
 
         /// <summary>
@@ -103,12 +108,21 @@ namespace CalriLin.Broker
         }
 
         /// <summary>
-        /// Opens a new client on every call.
+        /// Opens a new client on every call and closes it after the call, or aborts it when it
+        /// can't be closed.
         /// </summary>
         public DCServidor ConsultaServidor(String dominio)
         {
-            return this.GetTransactionService().ConsultaServidor(dominio);
-
+            IBroker service = this.GetTransactionService();
+            try
+            {
+                return service.ConsultaServidor(dominio);
+            }
+            finally
+            {
+                try { ((ICommunicationObject)service).Close(); }
+                catch { ((ICommunicationObject)service).Abort(); }
+            }
         }
     }
 }

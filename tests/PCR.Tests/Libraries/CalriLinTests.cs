@@ -1,3 +1,4 @@
+using System.Net.NetworkInformation;
 using System.ServiceModel;
 using CalriLin;
 using CalriLin.Broker;
@@ -24,10 +25,16 @@ namespace PCR.Tests.Libraries
 
         static DCServidor ConsultaServidor(string dominio) => new BrokerConnectorWCF(ServersFixture.Broker, "", "", 10, 10, 10, 10).ConsultaServidor(dominio);
 
+        static int ConexoesAbertasAoBroker() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+            .Count(c => c.RemoteEndPoint.Port == new Uri(ServersFixture.Broker).Port && c.State == TcpState.Established);
+
         [Fact]
         public void BrokerAndManagementClientsAnswerFromTheSeed()
         {
+            int abertas = ConexoesAbertasAoBroker();
             var servidor = ConsultaServidor("pcrsp");
+            ConsultaServidor("pcrrj");
+            Assert.True(ConexoesAbertasAoBroker() <= abertas, "the broker's clients stay open");
             Assert.Null(servidor.Erro);
             Assert.Equal(("pcrsp", ServersFixture.Despacho + "?dominio=pcrsp", "centralsp"), (servidor.Dominio, servidor.Uri, servidor.Usuario));
             Assert.Equal("senha-sp", PCRCore.Util.Cryptography.DecryptString(servidor.Senha, servidor.Usuario));
