@@ -154,7 +154,7 @@ public sealed class Device
                 return ("ok", null);
             case "type":
                 if (p.Length == 0 || Target(p[0]) is not TextView field) return ("no shown text field " + arg, null);
-                field.Text = p.Length > 1 ? p[1] : "";
+                field.Text = p.Length > 1 ? arg[(p[0].Length + 1)..] : "";
                 Top.CurrentFocus = field;
                 return ("ok", null);
             case "dialog": return (PressDialog(arg), null);

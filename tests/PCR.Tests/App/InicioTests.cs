@@ -28,7 +28,7 @@ namespace PCR.Tests.App
         public void RegistrationShowsTheVolunteerSubscribesTheRegionAndSendsTheToken()
         {
             var token = Run("token").Split(": ")[1];
-            Registrar("SP1234");
+            Registrar(" SP1234");
             var tela = Tela();
             Assert.Contains("fragments: PrincipalFragment", tela);
             Assert.Contains("tvFone \"(11) 987654321\"", tela);

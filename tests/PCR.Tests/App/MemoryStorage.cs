@@ -11,10 +11,16 @@ namespace PCR.Tests.App
     {
         readonly Dictionary<string, string> valores = new Dictionary<string, string>();
 
+        /// <summary>
+        /// Makes every save fail, as a full or unwritable storage does.
+        /// </summary>
+        public bool FalharAoSalvar;
+
         public bool Salvar<T>(T obj) => Salvar(obj, typeof(T).Name);
 
         public bool Salvar<T>(T obj, string key)
         {
+            if (FalharAoSalvar) return false;
             valores[key] = JsonConvert.SerializeObject(obj);
             return true;
         }

@@ -4,8 +4,10 @@ using PCRCore.BLL;
 using PCRCore.BLL.Settings;
 using PCRCore.DTO;
 using PCRCore.Exceptions;
+using PCRCore.Extensions;
 using PCRCore.Facades;
 using PCRCore.Servicos;
+using PCRCore.Util;
 using PCRInterfaceService.V2_16_0.DataContracts;
 using Xunit;
 
@@ -42,6 +44,11 @@ namespace PCR.Tests.App
             var renovado = Broker.RecuperaServidorDominio("pcrsp", false);
             Assert.StartsWith(ServersFixture.Despacho, renovado.Uri);
             Assert.True(renovado.Validade > DateTime.Now.AddMinutes(Settings.BrokerPrazoEmMinutos - 1));
+
+            FacadeStorageProvider.Salvar(new ServidorDTO("pcrsp", "u", "p", "http://cache.invalid/", DateTime.Now.AddMinutes(-1)));
+            var salvo = Broker.RecuperarServidor();
+            Assert.Equal(("pcrsp", "senha-sp"), (salvo.Dominio, salvo.Password));
+            Assert.StartsWith(ServersFixture.Despacho, salvo.Uri);
         }
 
         [Fact]
@@ -67,6 +74,33 @@ namespace PCR.Tests.App
         }
 
         [Fact]
+        public void AcceptedCaseConvertsAPatientWithoutSex()
+        {
+            var aceite = new DCRespAceitaPCR { Info = new DCInfoPCR { Paciente = new DCPaciente { Nome = "Ana", Idade = "40" } } }.ParaAceitaPCRDTO();
+            Assert.Equal("Ana", aceite.InformacoesPCR.Paciente.Nome);
+        }
+
+        [Fact]
+        public void UpdateOfTheCaseReportsAFailedSave()
+        {
+            var armazenamento = new MemoryStorage();
+            FacadeStorageProvider.Carrega(armazenamento);
+            FacadeStorageProvider.Salvar(new PCREmAtendimento("pcrsp", 1, null, DateTime.Now));
+            armazenamento.FalharAoSalvar = true;
+            Assert.False(FacadeStorageProvider.Atualizar(new PCREmAtendimento("pcrsp", 1, null, DateTime.Now)));
+        }
+
+        [Fact]
+        public void DomainTaskHandsCredentialFailuresOnWithTheDomain()
+        {
+            var falha = new TaskCompletionSource<(string, string)>();
+            new BackGroundTask(null, (ct, dominio) => throw new CredencialException("m"), null, null, null, null, null,
+                (mensagem, dominio) => falha.SetResult((mensagem, dominio)), null).ExecuteDominio("pcrsp");
+            Assert.True(falha.Task.Wait(5000));
+            Assert.Equal(("m", "pcrsp"), falha.Task.Result);
+        }
+
+        [Fact]
         public void CaseInProgressExpiresADayAfterAcceptance()
         {
             Assert.False(new PCREmAtendimento("pcrsp", 1, null, DateTime.Now.AddHours(-23.9)).Expirado);
@@ -79,11 +113,13 @@ namespace PCR.Tests.App
             Assert.False(FacadePushNotifications.ExisteCodigoPaciente(7));
             for (int codigo = 1; codigo <= Settings.TamanhoListaCodPaciente; codigo++)
                 FacadePushNotifications.AddPacienteLista(codigo);
+            Assert.True(FacadePushNotifications.ExisteCodigoPaciente(1));
 
+            FacadePushNotifications.AddPacienteLista(Settings.TamanhoListaCodPaciente + 1);
             var lista = FacadeStorageProvider.Recuperar<List<int>>(Settings.KeyListaCodPaciente);
-            Assert.Equal(Settings.TamanhoListaCodPaciente - 1, lista.Count);
+            Assert.Equal(Settings.TamanhoListaCodPaciente, lista.Count);
             Assert.False(FacadePushNotifications.ExisteCodigoPaciente(1));
-            Assert.True(FacadePushNotifications.ExisteCodigoPaciente(Settings.TamanhoListaCodPaciente));
+            Assert.True(FacadePushNotifications.ExisteCodigoPaciente(Settings.TamanhoListaCodPaciente + 1));
         }
 
         [Fact]

@@ -12,8 +12,8 @@ namespace PCRCore.DTO
         {
             Nome = nome;
             Idade = idade;
-            // Any value not starting with M or m, even empty, becomes Feminino.
-            Sexo = sexo.ToUpper().StartsWith('M') ? "Masculino" : "Feminino";
+            // Any value not starting with M or m, even empty or missing, becomes Feminino.
+            Sexo = sexo?.ToUpper().StartsWith('M') == true ? "Masculino" : "Feminino";
         }
     }
 }

@@ -470,8 +470,8 @@ namespace PCRCore.Facades
             if (lista != null)
             {
                 // Drops only the oldest code, once per call. For example, with a limit of 5,
-                // adding the fifth code leaves 4.
-                if (lista.Count() >= SettingsManager.Settings.TamanhoListaCodPaciente)
+                // adding the sixth code leaves 5.
+                if (lista.Count() > SettingsManager.Settings.TamanhoListaCodPaciente)
                 {
                     lista.RemoveAt(0);
                     FacadeStorageProvider.Salvar(lista, SettingsManager.Settings.KeyListaCodPaciente);

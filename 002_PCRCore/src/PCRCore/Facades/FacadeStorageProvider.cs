@@ -30,12 +30,18 @@ namespace PCRCore.Facades
 
         public static bool Salvar<T>(T obj, string key)
         {
-            return StorageProvider.Salvar(obj, key);
+            lock (objLock)
+            {
+                return StorageProvider.Salvar(obj, key);
+            }
         }
 
         public static T Recuperar<T>(string key)
         {
-            return StorageProvider.Recuperar<T>(key);
+            lock (objLock)
+            {
+                return StorageProvider.Recuperar<T>(key);
+            }
         }
 
         /// <summary>
@@ -79,7 +85,7 @@ namespace PCRCore.Facades
 
         /// <summary>
         /// Returns false without writing when nothing is stored. Otherwise the remove and save
-        /// happen under one lock.
+        /// happen under one lock, and the save's result is returned.
         /// </summary>
         public static bool Atualizar<T>(T obj)
         {
@@ -93,9 +99,7 @@ namespace PCRCore.Facades
 
                 StorageProvider.Remover<T>(key);
 
-                StorageProvider.Salvar<T>(obj);
-
-                return true;
+                return StorageProvider.Salvar<T>(obj);
             }
         }
     }

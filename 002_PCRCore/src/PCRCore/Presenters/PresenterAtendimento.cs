@@ -339,7 +339,7 @@ namespace PCRCore.Presenters
         {
             atendimentoView.OnLoadMapEvent -= AtendimentoView_OnLoadMapEvent;
             // Also stops polling. When there was no stored alert the timer was never created.
-            timerVerificarExistePCR.Dispose();
+            timerVerificarExistePCR?.Dispose();
         }
     }
 }

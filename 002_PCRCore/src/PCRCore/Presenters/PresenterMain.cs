@@ -83,9 +83,9 @@ namespace PCRCore.Presenters
 
         private void FacadePushNotifications_ChegouNotificacaoDesregistro(object sender, EventArgs e)
         {
-            // Runs the server queries off the caller's thread; the task is not awaited or
-            // observed.
-            Task.Factory.StartNew(() => ConsultaStatusWebServiceDispositivo());
+            // Runs the server queries off the caller's thread, one run at a time since the runs
+            // share the working lists; the task is not awaited or observed.
+            Task.Factory.StartNew(() => { lock (lDominiosDelete) ConsultaStatusWebServiceDispositivo(); });
         }
 
         /// <summary>
@@ -310,14 +310,14 @@ namespace PCRCore.Presenters
                         catch (Exception e)
                         {
                             // This exact server message marks the domain for removal; any other
-                            // error is shown and logged but the domain is kept.
+                            // error is shown on the UI thread and logged but the domain is kept.
                             if (e.Message == "Dispositivo não registrado.")
                             {
                                 lDominiosDelete.Add(dominio);
                             }
                             else
                             {
-                                mainView.OnError(e.Message);
+                                runUiThread.ExecuteOnUiThread(new Action(() => { mainView.OnError(e.Message); }));
                                 BaseAppCenter.AppCrash(e, string.Empty, string.Empty);
                             }
                         }
@@ -340,7 +340,10 @@ namespace PCRCore.Presenters
 
         private void PCROnError(string obj)
         {
-
+            runUiThread.ExecuteOnUiThread(new Action(() =>
+            {
+                mainView.OnError(obj);
+            }));
         }
 
         private void PCROnCredencialException(string mensagem)

@@ -158,7 +158,10 @@ namespace PCRCore.Presenters
 
         private void PCROnError(string obj)
         {
-
+            runUiThread.ExecuteOnUiThread(new Action(() =>
+            {
+                view.OnError(obj);
+            }));
         }
 
         private void Cancel()

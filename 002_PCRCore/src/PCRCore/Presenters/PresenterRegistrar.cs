@@ -54,8 +54,8 @@ namespace PCRCore.Presenters
             this.chave = chave.Trim();
             // The first two characters of the code select the server domain. For example, code
             // "ab123" gives Predominio + "ab". ChaveEhValida has already ensured at least two
-            // characters, so Substring cannot throw.
-            string ChaveMinuscula = chave.Substring(0, 2);
+            // characters after trimming, so Substring cannot throw.
+            string ChaveMinuscula = this.chave.Substring(0, 2);
 
             // The handlers are passed by position, so their order must match the BackGroundTask
             // constructor.
@@ -150,13 +150,14 @@ namespace PCRCore.Presenters
         }
 
         /// <summary>
-        /// These failures only re-enable the button and show no message.
+        /// These failures re-enable the button and show their message as a registration error.
         /// </summary>
         void OnPCRException(string msg)
         {
             this.runUiThread.ExecuteOnUiThread(() =>
             {
                 this.registroDispositivoView.HabilitaRegistra();
+                this.registroDispositivoView.MostrarErroCadastro(msg);
             });
         }
 
@@ -165,6 +166,7 @@ namespace PCRCore.Presenters
             this.runUiThread.ExecuteOnUiThread(() =>
             {
                 this.registroDispositivoView.HabilitaRegistra();
+                this.registroDispositivoView.MostrarErroCadastro(msg);
             });
         }
 
@@ -173,6 +175,7 @@ namespace PCRCore.Presenters
             this.runUiThread.ExecuteOnUiThread(() =>
             {
                 this.registroDispositivoView.HabilitaRegistra();
+                this.registroDispositivoView.MostrarErroCadastro(msg);
             });
         }
 
@@ -204,8 +207,8 @@ namespace PCRCore.Presenters
         }
 
         /// <summary>
-        /// Rejects a missing or blank code and codes shorter than two characters. On rejection it
-        /// shows the error and re-enables the button.
+        /// Rejects a missing or blank code and codes shorter than two characters once trimmed. On
+        /// rejection it shows the error and re-enables the button.
         /// </summary>
         bool ChaveEhValida(string chave)
         {
@@ -219,7 +222,7 @@ namespace PCRCore.Presenters
                     this.registroDispositivoView.HabilitaRegistra();
                     return;
                 }
-                if (chave.Length < 2)
+                if (chave.Trim().Length < 2)
                 {
                     this.registroDispositivoView.MostrarErroCadastro("Código inválido");
                     this.registroDispositivoView.HabilitaRegistra();

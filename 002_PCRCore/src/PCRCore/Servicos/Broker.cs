@@ -108,12 +108,12 @@ namespace PCRCore.Servicos
                 }
                 else
                 {
-                    // A cached entry without a Uri is refreshed, then overwritten with an empty
-                    // FCM topic.
+                    // A cached entry without a Uri is refreshed, then overwritten keeping its FCM
+                    // topic.
                     server = AtualizaServidorViaBroker(true, dominio);
 
                     // Atualiza Servidor na lista server
-                    SalvaListaServidor(server, string.Empty);
+                    SalvaListaServidor(server, server2.FCMTopico);
                 }
 
                 // Dado valido inválido
@@ -229,7 +229,7 @@ namespace PCRCore.Servicos
 
         /// <summary>
         /// Reads the single saved server, not the per-domain list, and returns it with the password
-        /// decrypted using UserName.
+        /// decrypted using UserName; an expired one is first refreshed through the broker.
         /// </summary>
         internal static ServidorDTO RecuperarServidor()
         {
@@ -237,10 +237,12 @@ namespace PCRCore.Servicos
             // throws ValidationException.
             var server = RecuperaServidorSalvo();
 
-            // Servidor expirado, entao atualiza.
-            if (server?.Validade < DateTime.Now)
+            // Servidor expirado, entao atualiza pelo seu domínio; a resposta do broker já vem
+            // com a senha decriptada.
+            bool expirado = server?.Validade < DateTime.Now;
+            if (expirado)
             {
-                server = AtualizaServidorViaBroker(true, "");
+                server = AtualizaServidorViaBroker(true, server.Dominio);
             }
 
             // Dado valido inválido
@@ -252,7 +254,8 @@ namespace PCRCore.Servicos
 
             server.Dominio = server.Dominio;
             server.UserName = server.UserName;
-            server.Password = PCRCore.Util.Cryptography.DecryptString(server.Password, server.UserName);
+            if (!expirado)
+                server.Password = PCRCore.Util.Cryptography.DecryptString(server.Password, server.UserName);
             server.Uri = server.Uri;
 
             return server;

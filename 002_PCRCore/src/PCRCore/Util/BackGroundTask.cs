@@ -115,6 +115,7 @@ namespace PCRCore.Util
             this.CancelAfterMiliseconds = cancelAfterMiliseconds;
             this.MyOnPCRException = myOnPCRException;
             this.MyOnServidorException = myOnServidorException;
+            this.Dominio = dominio;
         }
 
         /// <summary>
@@ -201,8 +202,8 @@ namespace PCRCore.Util
             // Generic cancel exception
             CancellationToken ct = MyCancellationTokenSource.Token;
 
-            // Passing ct lets Task.Run skip the delegate entirely when cancellation comes before
-            // the task starts. In that case no callback runs.
+            // The token is not passed to Task.Run, so a cancellation that comes before the task
+            // starts still runs the delegate, which ends in MyOnCancel and clears IsActive.
             Task.Run(() =>
             {
                 try
@@ -241,6 +242,7 @@ namespace PCRCore.Util
                 {
                     BaseAppCenter.AppCrash(ex);
                     MyOnCredencialException?.Invoke(ex.Message);
+                    MyOnCredencialExceptionWithDominio?.Invoke(ex.Message, dominio);
                 }
                 catch (PermissaoException ex)
                 {
@@ -266,7 +268,7 @@ namespace PCRCore.Util
                 {
                     IsActive = false;
                 }
-            }, ct);
+            });
 
             // Specific cancel exception on long timeout
             MyCancellationTokenSource.CancelAfter(CancelAfterMiliseconds);
@@ -340,7 +342,7 @@ namespace PCRCore.Util
                 {
                     IsActive = false;
                 }
-            }, ct);
+            });
 
             // Specific cancel exception on long timeout
             MyCancellationTokenSource.CancelAfter(CancelAfterMiliseconds);
