@@ -52,6 +52,7 @@ namespace PCR.Tests.App
                 Run("dialog Ok");
             }
             Assert.Contains("RegistrarAcessoFragment", Tela());
+            Assert.DoesNotContain("btnRegistrar \"OK\"", Tela());
             Assert.DoesNotContain("topics: regiao_sp", Tela());
         }
 

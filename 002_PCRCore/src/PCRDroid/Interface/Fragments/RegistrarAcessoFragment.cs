@@ -62,7 +62,7 @@ namespace PCRDroid.Interface.Fragments {
             pbLoader.Visibility = ViewStates.Gone;
             btnRegistrarLoader.Visibility = ViewStates.Gone;
             btnRegistrar.Click += BtnRegistrar_Click;
-            btnRegistrar.Text = GetString(Resource.String.decline);
+            btnRegistrar.Text = GetString(Resource.String.registrar);
         }
 
         public void DesabilitaRegistra() {
