@@ -83,10 +83,12 @@ public sealed class Device
     public string Token { get { lock (Store) { if (Store.Token == null) { Store.Token = NewToken(); Save(); } return Store.Token; } } }
 
     /// <summary>Boots a device for the app: creates its [Application] class, then (with launch) opens its
-    /// MainLauncher activity. Without dataDir the storage is a new temporary folder. A running device stops.</summary>
-    public static Device Start(Assembly app, string dataDir = null, bool launch = true, bool verbose = false)
+    /// MainLauncher activity. Without dataDir the storage is a new temporary folder. A running device stops.
+    /// sdk is the device's Android version (API level).</summary>
+    public static Device Start(Assembly app, string dataDir = null, bool launch = true, bool verbose = false, BuildVersionCodes sdk = BuildVersionCodes.Tiramisu)
     {
         Current?.Stop();
+        Build.VERSION.SdkInt = sdk;
         var d = Current = new Device(app, dataDir ?? Path.Combine(Path.GetTempPath(), "android-device-" + Guid.NewGuid().ToString("N")), verbose);
         if (connection == null)
         {

@@ -107,8 +107,12 @@ namespace Android.OS
         public static string Serial => Unknown;
         public static class VERSION
         {
-            public static BuildVersionCodes SdkInt => BuildVersionCodes.Tiramisu;
-            public static string Release => "13";
+            public static BuildVersionCodes SdkInt { get; internal set; } = BuildVersionCodes.Tiramisu;
+            public static string Release => SdkInt switch
+            {
+                BuildVersionCodes.M => "6.0", BuildVersionCodes.O => "8.0", BuildVersionCodes.P => "9", BuildVersionCodes.Q => "10",
+                BuildVersionCodes.R => "11", BuildVersionCodes.S => "12", _ => "13"
+            };
         }
     }
 }

@@ -25,11 +25,11 @@ namespace PCR.Tests.App
             Ligar();
         }
 
-        protected void Ligar(bool abrir = true)
+        protected void Ligar(bool abrir = true, int sdk = 33)
         {
             Desligar();
             var inicio = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (var arg in new[] { host, "--data", dados }.Concat(abrir ? [] : new[] { "--no-launch" }))
+            foreach (var arg in new[] { host, "--data", dados, "--sdk", sdk.ToString() }.Concat(abrir ? [] : new[] { "--no-launch" }))
                 inicio.ArgumentList.Add(arg);
             device = Process.Start(inicio);
             device.ErrorDataReceived += (s, e) => { };
