@@ -517,8 +517,8 @@ namespace PCRDroid
             // if less than android 13 then no need to ask for notifications permission.
             if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
             {
-                // Below Android 13 the method returns before subscribing to the notification
-                // event.
+                // Below Android 13 only the notification event is subscribed to.
+                presentMain.InscreverEventoNotificacao();
                 return;
             }
 

@@ -99,6 +99,9 @@ namespace PCR.Tests.App
         [Fact]
         public void DeclinedOrUnansweredAlertThanksAndIsNotOfferedAgain()
         {
+            // On Android 12.
+            Ligar(sdk: 31);
+            Run("gps -23.5610 -46.6560");
             Push(1098);
             Esperar("dialog: \"True PCR\"");
             Run("dialog Não");
