@@ -99,11 +99,14 @@ namespace PCR.Tests.App
         [Fact]
         public void DeclinedOrUnansweredAlertThanksAndIsNotOfferedAgain()
         {
-            // On Android 12.
+            // On Android 12; a second alert while the first is asked is declined at once.
             Ligar(sdk: 31);
             Run("gps -23.5610 -46.6560");
             Push(1098);
             Esperar("dialog: \"True PCR\"");
+            Push(1097);
+            Esperar("\"Obrigado por sua colaboração.\"");
+            Run("dialog Ok");
             Run("dialog Não");
             Esperar("\"Obrigado por sua colaboração.\"");
             Run("dialog Ok");

@@ -20,8 +20,8 @@ namespace PCRDroid.Util
     internal static class Dialogs
     {
         /// <summary>
-        /// True while a yes/no prompt is open. A second prompt asked for meanwhile gets a task that
-        /// never completes, so callers awaiting it would hang.
+        /// True while a yes/no prompt is open. A second prompt asked for meanwhile is not shown and
+        /// its task completes as false.
         /// </summary>
         private static bool flagAlerta = false;
         // Atributos
@@ -223,6 +223,8 @@ namespace PCRDroid.Util
                     }
                 });
             }
+            else
+                tcs.TrySetResult(false);
             return tcs.Task;
         }
 
