@@ -459,6 +459,7 @@ namespace PCRDroid
         {
             GPSServico.SituacaoGPS -= GPSServico_SituacaoGPS;
             StubGPS.Dispose(this);
+            UnregisterReceiver(bootReceiver);
             base.OnPause();
             presentMain.DesinscreverEventoNotificacao();
         }
@@ -476,7 +477,7 @@ namespace PCRDroid
             VerificaGPS();
             RemoverContadorIcone();
             bootReceiver = new CompletBootReceiver();
-            // This receiver is registered on each resume and is never unregistered in this class.
+            // Registered on each resume and unregistered in OnPause.
             RegisterReceiver(bootReceiver, new IntentFilter(Intent.ActionBootCompleted));
 
         }
