@@ -182,10 +182,15 @@ namespace PCRDroid.Util
                 if (Ferramentas.AppIsMinimized(activity))
                     return;
 
-                // With nivel 1 a stack of 4 is popped 3 times, down to 1 entry. A loop that stops
-                // removing would spin, since the catch sees no exception.
-                while (activity.FragmentManager.BackStackEntryCount > nivel)
+                // With nivel 1 a stack of 4 is popped 3 times, down to 1 entry. A pass that removes
+                // nothing (the app went to the background, or the pop failed) ends the loop.
+                int tamanho;
+                while ((tamanho = activity.FragmentManager.BackStackEntryCount) > nivel)
+                {
                     RetirarFragment(activity);
+                    if (activity.FragmentManager.BackStackEntryCount == tamanho)
+                        break;
+                }
             }
             catch
             {
