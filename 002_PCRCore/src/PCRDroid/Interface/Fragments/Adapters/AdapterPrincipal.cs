@@ -25,7 +25,7 @@ namespace PCRDroid.Interface.Fragments.Adapters {
             // Agrupa e concatena as informacoes no formato (DDD) Celular
             var groupByDddTelefone = cadastros.GroupBy(v => ("(" + v.DDD?.Trim() + ") " + v.Celular?.Trim()))
                 .Select(g => new { telefones = g.Key, central =
-                g.Select(v => v.Central?.Trim()).Aggregate((atual, proxima) => atual != "" ? atual + "\n" + proxima : "")});
+                g.Select(v => v.Central?.Trim()).Aggregate((atual, proxima) => atual != "" ? atual + "\n" + proxima : proxima)});
             // Item1 is the centre text and Item2 the phone.
             var linqList = groupByDddTelefone.Select(c => new Tuple<string, string>(c.central, c.telefones));
             informacoes = new List<Tuple<string, string>>(linqList);
