@@ -23,6 +23,7 @@ namespace PCRDroid
 
         public void Dispose()
         {
+            base.Dispose();
         }
 
         public void OnGlobalLayout()
