@@ -40,7 +40,7 @@ namespace PCRDroid.Interface.Fragments {
         /// left by a previous instance.
         /// </summary>
         public static IUserActionsListener userActions;
-        private readonly bool pcrFoiEncerrada;
+        private bool pcrFoiEncerrada;
         private Button btnRegistrar;
         private RecyclerView rvInformacoesVoluntario;
         private CheckBox chkAtivaNotificao;
@@ -140,6 +140,7 @@ namespace PCRDroid.Interface.Fragments {
             if (pcrFoiEncerrada) {
                 Android.Util.Log.Info("PCR", "Chamaria a dialog de 'Obrigado por sua colaboração no PrincipalFragment'");
                 Dialogs.AlertaSimples(this.Activity, "PCR Encerrada", "Obrigado pela sua colaboração", this.Activity.GetString(Resource.String.decline));
+                pcrFoiEncerrada = false;
             }
         }
 
