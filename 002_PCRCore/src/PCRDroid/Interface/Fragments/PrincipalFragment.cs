@@ -99,7 +99,7 @@ namespace PCRDroid.Interface.Fragments {
         }
 
         public void OnError(string msg) {
-
+            OnServidorException("");
         }
 
         public void OnPermissaoException(string msg) {
