@@ -20,13 +20,15 @@ using Application = Android.App.Application;
 
 namespace PCRDroid
 {
-    [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" }), Service( Exported = true, DirectBootAware = true,Enabled=true) ]
+    [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" }), Service( Exported = false, DirectBootAware = true,Enabled=true) ]
     class MyFirebaseMessagingService : FirebaseMessagingService
     {
         // Log entries use the PCRService type name as their tag.
         static readonly string TAG = typeof(PCRDroid.Services.PCRService).FullName;
         public override void OnMessageReceived(Firebase.Messaging.RemoteMessage message)
         {
+	        // A location service that the open app already runs is left running.
+	        bool gpsIniciado = PCRDroid.Services.GPSServico.IsStarted;
 	        try
 	        {
 		        base.OnMessageReceived(message);
@@ -41,8 +43,8 @@ namespace PCRDroid
 			        return;
 		        }
 			    
-		        // The location foreground service runs only while this message is loaded and
-		        // handled.
+		        // Otherwise the location foreground service runs only while this message is loaded
+		        // and handled.
 		        StubGPS.CarregaForegroundService(this);
 	
 		        Log.Info(TAG, "Carreguei gps pela OnMessageReceived");
@@ -55,8 +57,8 @@ namespace PCRDroid
 			    
 			    Log.Info(TAG, "Passe pelo receber messagem");
 			    
-			    // This is reached only when none of the steps above threw.
-			    StubGPS.Dispose(this);
+			    // When a step above throws, the catch below stops the location service instead.
+			    if (!gpsIniciado) StubGPS.Dispose(this);
 			    
 			    Log.Info(TAG, "Descarreguei GPS");
 	        }
@@ -65,6 +67,7 @@ namespace PCRDroid
 		        // Failures are reported and logged, never rethrown out of OnMessageReceived.
 		        Crashes.TrackError(e);
 		        Log.Error(TAG,e.StackTrace);
+		        if (!gpsIniciado) StubGPS.Dispose(this);
 	        }
         }
         

@@ -117,6 +117,9 @@ namespace PCR.Tests.App
         public void AlertsOutOfRangeExpiredOrWithAlertsOffAreIgnored()
         {
             Push(1097, raio: 10);
+            Run("gps off");
+            Esperar("txt_gps \"Ative o GPS.\"");
+            Run("gps on");
             Push(1097, idadeSegundos: 300);
             Run("gps off");
             Push(1097);
