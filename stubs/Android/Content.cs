@@ -68,10 +68,12 @@ namespace Android.Content
         internal Type Component { get; private set; }
         public Android.Net.Uri Data { get; private set; }
         public ActivityFlags Flags { get; private set; }
+        public string Package { get; private set; }
         public IList<string> Categories => categories;
         public Bundle Extras => extras.Count == 0 ? null : new Bundle(extras);
 
         public Intent SetAction(string action) { Action = action; return this; }
+        public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent AddCategory(string category) { categories.Add(category); return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }

@@ -34,7 +34,17 @@ namespace Android.Gms.Common.Apis { public class ApiException : Exception { } }
 
 namespace Android.Gms.Location
 {
-    public class FusedLocationProviderClient : Java.Lang.Object { }
+    /// <summary>The device has no fused provider: requests are accepted and no result follows.</summary>
+    public class FusedLocationProviderClient : Java.Lang.Object
+    {
+        public System.Threading.Tasks.Task RequestLocationUpdatesAsync(LocationRequest request, LocationCallback callback) => System.Threading.Tasks.Task.CompletedTask;
+        public System.Threading.Tasks.Task RemoveLocationUpdatesAsync(LocationCallback callback) => System.Threading.Tasks.Task.CompletedTask;
+    }
+
+    public static class LocationServices
+    {
+        public static FusedLocationProviderClient GetFusedLocationProviderClient(Context context) => new();
+    }
     public class LocationAvailability : Java.Lang.Object { }
     public class LocationResult : Java.Lang.Object { public IList<Android.Locations.Location> Locations { get; } = new List<Android.Locations.Location>(); }
 

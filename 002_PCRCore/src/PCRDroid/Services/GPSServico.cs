@@ -183,29 +183,40 @@ namespace PCRDroid.Services
 
         async void LigaFusedLocationProvider()
         {
-            Android.Util.Log.Error(TAG, "LigaFusedLocationProvider inicio");
-
-            var locationRequest = new Android.Gms.Location.LocationRequest();
-            locationRequest.SetPriority(MAXLOTE);
-            locationRequest.SetInterval(INTERVAL_GPS);
-            locationRequest.SetFastestInterval(INTERVAL_GPS);
-
-            fusedLocationCallback = new FusedLocationProviderCallback(this);
-
-            var local = await Microsoft.Maui.Devices.Sensors.Geolocation.GetLocationAsync();
-
-            if (local != null)
+            try
             {
-                SendBroadCastGPS(local);
+                Android.Util.Log.Error(TAG, "LigaFusedLocationProvider inicio");
+
+                var locationRequest = new Android.Gms.Location.LocationRequest();
+                locationRequest.SetPriority(MAXLOTE);
+                locationRequest.SetInterval(INTERVAL_GPS);
+                locationRequest.SetFastestInterval(INTERVAL_GPS);
+
+                fusedLocationCallback = new FusedLocationProviderCallback(this);
+                fusedLocationProviderClient = Android.Gms.Location.LocationServices.GetFusedLocationProviderClient(this);
+                await fusedLocationProviderClient.RequestLocationUpdatesAsync(locationRequest, fusedLocationCallback);
+
+                var local = await Microsoft.Maui.Devices.Sensors.Geolocation.GetLocationAsync();
+
+                if (local != null)
+                {
+                    SendBroadCastGPS(local);
+                }
+
+                IsStarted = true;
+
+                Android.Util.Log.Error("PCR", "LigaFusedLocationProvider final");
             }
-
-            IsStarted = true;
-
-            Android.Util.Log.Error("PCR", "LigaFusedLocationProvider final");
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+                Android.Util.Log.Error(TAG, "LigaFusedLocationProvider " + ex.Message);
+            }
         }
 
         async void DesligaFusedLocationProvider()
         {
+            fusedLocationProviderClient?.RemoveLocationUpdatesAsync(fusedLocationCallback);
             fusedLocationProviderClient?.Dispose();
             fusedLocationCallback.Dispose();
             IsStarted = false;
@@ -224,6 +235,7 @@ namespace PCRDroid.Services
             intent.PutExtra("tipo", 1);
             intent.PutExtra("latitude", myLocation.Latitude);
             intent.PutExtra("longitude", myLocation.Longitude);
+            intent.SetPackage(PackageName);
 
             this.SendBroadcast(intent);
 
@@ -241,6 +253,7 @@ namespace PCRDroid.Services
                 intent.PutExtra("tipo", 1);
                 intent.PutExtra("latitude", myLocation.Latitude);
                 intent.PutExtra("longitude", myLocation.Longitude);
+                intent.SetPackage(PackageName);
 
                 this.SendBroadcast(intent);
 
