@@ -67,6 +67,7 @@ namespace AndroidX.Core.Content
     {
         public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
         public static void StartForegroundService(Context context, Intent intent) => context.StartForegroundService(intent);
+        public static int GetColor(Context context, int id) => Android.Device.Current.Res.Color(id);
     }
 }
 

@@ -575,8 +575,8 @@ internal sealed class AppResources
 {
     readonly Assembly app;
     internal readonly Dictionary<string, int> Ids;
-    readonly Dictionary<int, string> idNames, layouts, stringNames;
-    readonly Dictionary<string, string> strings = new();
+    readonly Dictionary<int, string> idNames, layouts, stringNames, colorNames;
+    readonly Dictionary<string, string> strings = new(), colors = new();
     internal readonly string Package;
 
     internal AppResources(Assembly app)
@@ -589,11 +589,15 @@ internal sealed class AppResources
         idNames = Ids.ToDictionary(k => k.Value, k => k.Key);
         layouts = Of("Layout").ToDictionary(k => k.Value, k => k.Key);
         stringNames = Of("String").ToDictionary(k => k.Value, k => k.Key);
+        colorNames = Of("Color").ToDictionary(k => k.Value, k => k.Key);
         foreach (var name in app.GetManifestResourceNames())
         {
             if (name.StartsWith("res/values/"))
+            {
                 foreach (var e in Load(name).Elements("string"))
                     strings[(string)e.Attribute("name")] = e.Value.Replace("\\'", "'").Replace("\\\"", "\"").Replace("\\n", "\n");
+                foreach (var e in Load(name).Elements("color")) colors[(string)e.Attribute("name")] = e.Value.Trim();
+            }
             else if (name.EndsWith("AndroidManifest.xml")) Package = (string)Load(name).Attribute("package");
         }
     }
@@ -606,6 +610,7 @@ internal sealed class AppResources
 
     internal XElement Layout(int id) => Load($"res/layout/{layouts[id]}.xml");
     internal string String(int id) => strings[stringNames[id]];
+    internal int Color(int id) => (int)Convert.ToUInt32(colors[colorNames[id]].TrimStart('#').PadLeft(8, 'F'), 16);
     internal string IdName(int id) => idNames.GetValueOrDefault(id);
     internal int Id(string attr) => attr == null ? -1 : Ids.GetValueOrDefault(attr[(attr.IndexOf('/') + 1)..], -1);
     internal string Value(string attr) => attr?.StartsWith("@string/") == true ? strings[attr[8..]] : attr;

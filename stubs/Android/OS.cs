@@ -45,6 +45,8 @@ namespace Android.OS
             lock (queue) { if (!stopped) queue.Add((Now + Math.Max(0, delayMillis), seq++, work)); Monitor.PulseAll(queue); }
         }
 
+        internal void Remove(Action work) { lock (queue) queue.RemoveAll(q => q.Work == work); }
+
         internal void Quit() { lock (queue) { stopped = true; queue.Clear(); Monitor.PulseAll(queue); } }
 
         /// <summary>No work running and none due now.</summary>
@@ -97,6 +99,7 @@ namespace Android.OS
         public Handler(Looper looper) => this.looper = looper;
         public bool Post(Action action) { looper.Post(action, 0); return true; }
         public bool PostDelayed(Action action, long delayMillis) { looper.Post(action, delayMillis); return true; }
+        public void RemoveCallbacks(Action action) => looper.Remove(action);
     }
 
     public enum BuildVersionCodes { M = 23, O = 26, P = 28, Q = 29, R = 30, S = 31, Tiramisu = 33 }

@@ -81,10 +81,13 @@ namespace PCR.Tests.App
         [Fact]
         public void GivingUpAsksThenFreesTheCase()
         {
-            Push(1006);
+            Push(1006, expiraSegundos: 8);
             Esperar("dialog: \"True PCR\"");
+            Esperar("actions: Sim, Não");
             Run("dialog Sim");
             Esperar("tvNomePaciente");
+            Run("wait 9");
+            Assert.Contains("\"Você aceitou uma PCR\"", Tela());
             Run("tap btnDesistir");
             Assert.Contains("\"Tem certeza que deseja desistir?\"", Tela());
             Run("dialog Não");

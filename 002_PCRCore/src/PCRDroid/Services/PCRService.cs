@@ -60,6 +60,7 @@ namespace PCRDroid.Services
                         Crashes.TrackError(ex);
                         StubPushNotifications.ResetNovaPushTipoPCR();
                         StubPushNotifications.ResetNovaPushTipoDesativa();
+                        handler.PostDelayed(runnable, 5000);
                     }
                 });
 
@@ -150,7 +151,7 @@ namespace PCRDroid.Services
         {
             try
             {
-                switch (intent.Action)
+                switch (intent?.Action ?? "com.garrozo.pcr.action.START_SERVICE")
                 {
                     case "com.garrozo.pcr.action.START_SERVICE":
                         HandleStartService();
@@ -216,6 +217,7 @@ namespace PCRDroid.Services
 
             MediaPlayers.DesligaAlarmeAtendePCR();
             timerDesligaSom?.Stop();
+            timerSimNao?.Stop();
         }
 
         private void HandleACaminho()
@@ -293,7 +295,7 @@ namespace PCRDroid.Services
                         .SetContentTitle(titulo)
                         .SetContentText(subTitulo)
                         .SetSmallIcon(Resource.Mipmap.laranja)
-                        .SetColor(Resource.Color.pcraccent500)
+                        .SetColor(AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.pcraccent500))
                         .SetContentIntent(foregroundGPS ? BuildIntentToGPSConfig() : BuildIntentToShowMainActivity())
                         .SetOngoing(true)
                         .SetWhen(0)
@@ -323,7 +325,7 @@ namespace PCRDroid.Services
                 var notification = notificationBuilder.SetContentTitle(titulo)
                     .SetContentText(subtitulo)
                     .SetSmallIcon(Resource.Mipmap.laranja)
-                    .SetColor(Resource.Color.pcraccent500)
+                    .SetColor(AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.pcraccent500))
                     .SetContentIntent(BuildIntentToShowMainActivity())
                     .SetOngoing(true)
                     .AddAction(BuildSimAction())
@@ -409,6 +411,7 @@ namespace PCRDroid.Services
                 timerSimNao.Elapsed += TimerElapsedSimNao;
             }
 
+            timerSimNao.Interval = tempoExpiraPcr;
             timerSimNao.Start();
 
         }
@@ -428,6 +431,9 @@ namespace PCRDroid.Services
 
         public override void OnDestroy()
         {
+            handler?.RemoveCallbacks(runnable);
+            timerDesligaSom?.Stop();
+            timerSimNao?.Stop();
             base.OnDestroy();
         }
     }
