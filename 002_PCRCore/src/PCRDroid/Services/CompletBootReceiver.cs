@@ -46,17 +46,15 @@ namespace PCRDroid.Services
 
                     // Iniciando MyFirebaseMessagingService
                     Intent firebaseServiceIntent = new Intent(context, typeof(MyFirebaseMessagingService));
-                    context.StartService(firebaseServiceIntent);
-                    // The action is set after the intent has already been started, so the started
-                    // service does not see it.
                     firebaseServiceIntent.SetAction("GPS_UPDATE");
+                    context.StartService(firebaseServiceIntent);
 
                     // Criando e preenchendo o Intent para o serviço
                     Intent serviceIntent = new Intent(context, typeof(PCRService));
                     // This starts PCRService before the version check, which then starts it again;
-                    // the action set below applies only to the second start.
-                    context.StartService(serviceIntent);
+                    // both starts carry the start action.
                     serviceIntent.SetAction("com.garrozo.pcr.action.START_SERVICE");
+                    context.StartService(serviceIntent);
 
                     // Verificando versão do Android e iniciando o serviço adequadamente
                     if (Build.VERSION.SdkInt >= BuildVersionCodes.O)

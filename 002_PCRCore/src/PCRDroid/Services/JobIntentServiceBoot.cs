@@ -58,17 +58,17 @@ namespace PCRDroid.Services
             {
                 if (ConsultaStatusStorageDispositivo())
                 {
-                    Android.Content.Intent intentStart = new Android.Content.Intent(c, typeof(PCRService));
+                    Android.Content.Intent intentStart = new Android.Content.Intent(this, typeof(PCRService));
                     intentStart.SetAction("com.garrozo.pcr.action.START_SERVICE");
 
                     if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                     {
-                        c.StartForegroundService(intentStart);
+                        StartForegroundService(intentStart);
                         Android.Util.Log.Info("PCR", "job >8 ");
                     }
                     else
                     {
-                        c.StartService(intentStart);
+                        StartService(intentStart);
                         Android.Util.Log.Info("PCR", "job <8");
                     }
                 }
