@@ -81,10 +81,13 @@ namespace PCR.Tests.App
         [Fact]
         public void GivingUpAsksThenFreesTheCase()
         {
-            Push(1006);
+            Push(1006, expiraSegundos: 8);
             Esperar("dialog: \"True PCR\"");
+            Esperar("actions: Sim, Não");
             Run("dialog Sim");
             Esperar("tvNomePaciente");
+            Run("wait 9");
+            Assert.Contains("\"Você aceitou uma PCR\"", Tela());
             Run("tap btnDesistir");
             Assert.Contains("\"Tem certeza que deseja desistir?\"", Tela());
             Run("dialog Não");
@@ -123,6 +126,9 @@ namespace PCR.Tests.App
         public void AlertsOutOfRangeExpiredOrWithAlertsOffAreIgnored()
         {
             Push(1097, raio: 10);
+            Run("gps off");
+            Esperar("txt_gps \"Ative o GPS.\"");
+            Run("gps on");
             Push(1097, idadeSegundos: 300);
             Run("gps off");
             Push(1097);
