@@ -91,13 +91,12 @@ namespace PCR.Tests.App
         }
 
         [Fact]
-        public void DomainTaskHandsCredentialFailuresOnWithTheDomain()
+        public async Task DomainTaskHandsCredentialFailuresOnWithTheDomain()
         {
             var falha = new TaskCompletionSource<(string, string)>();
             new BackGroundTask(null, (ct, dominio) => throw new CredencialException("m"), null, null, null, null, null,
                 (mensagem, dominio) => falha.SetResult((mensagem, dominio)), null).ExecuteDominio("pcrsp");
-            Assert.True(falha.Task.Wait(5000));
-            Assert.Equal(("m", "pcrsp"), falha.Task.Result);
+            Assert.Equal(("m", "pcrsp"), await falha.Task.WaitAsync(TimeSpan.FromSeconds(5)));
         }
 
         [Fact]
