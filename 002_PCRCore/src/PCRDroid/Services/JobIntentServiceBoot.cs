@@ -56,6 +56,9 @@ namespace PCRDroid.Services
         {
             try
             {
+                // In a process the system started just for this job no app code has set up the
+                // settings yet.
+                PCRCore.BLL.Settings.SettingsManager.InicializaSettingsManager();
                 if (ConsultaStatusStorageDispositivo())
                 {
                     Android.Content.Intent intentStart = new Android.Content.Intent(this, typeof(PCRService));
