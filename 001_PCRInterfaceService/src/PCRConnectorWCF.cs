@@ -250,9 +250,9 @@ namespace PCRInterfaceService
         }
 
         /// <summary>
-        /// Each wrapper below creates a new client for that one call and closes it after. Errors reported by the
-        /// service come back in the response's Erro field, while transport failures surface as
-        /// exceptions.
+        /// Each wrapper below creates a new client for that one call and closes it after. Errors
+        /// reported by the service come back in the response's Erro field, while transport failures
+        /// surface as exceptions.
         /// </summary>
         public DCRespRegistraDispositivo RegistraDispositivo(string chave, string instalacao) {
             return Chamar(client => client.RegistraDispositivo(chave, instalacao));
