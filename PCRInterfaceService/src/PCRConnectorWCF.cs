@@ -92,7 +92,7 @@ namespace PCRInterfaceService
 
                 // Size limits are raised to the maximum so large responses are not rejected, but
                 // nesting depth stays at 32 and the name table at 16384 characters.
-                httpsBinding.MaxReceivedMessageSize = 2147483647; //Int32.MaxValue;
+                httpsBinding.MaxReceivedMessageSize = Int32.MaxValue;
                 httpsBinding.MaxBufferSize = Int32.MaxValue;
                 httpsBinding.ReaderQuotas.MaxDepth = 32;
                 httpsBinding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
@@ -120,7 +120,7 @@ namespace PCRInterfaceService
             httpBinding.SendTimeout = this.sendTimeout;
             httpBinding.ReceiveTimeout = this.receiveTimeout;
 
-            httpBinding.MaxReceivedMessageSize = 2147483647; //Int32.MaxValue;
+            httpBinding.MaxReceivedMessageSize = Int32.MaxValue;
             httpBinding.MaxBufferSize = Int32.MaxValue;
             httpBinding.ReaderQuotas.MaxDepth = 32;
             httpBinding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
@@ -214,7 +214,7 @@ namespace PCRInterfaceService
                 httpsBinding.Security.Mode = BasicHttpsSecurityMode.Transport;
                 httpsBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.Basic;
 
-                httpsBinding.MaxReceivedMessageSize = 2147483647; //Int32.MaxValue;
+                httpsBinding.MaxReceivedMessageSize = Int32.MaxValue;
                 httpsBinding.MaxBufferSize = Int32.MaxValue;
                 httpsBinding.ReaderQuotas.MaxDepth = 32;
                 httpsBinding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
@@ -237,7 +237,7 @@ namespace PCRInterfaceService
             httpBinding.SendTimeout = this.sendTimeout;
             httpBinding.ReceiveTimeout = this.receiveTimeout;
 
-            httpBinding.MaxReceivedMessageSize = 2147483647; //Int32.MaxValue;
+            httpBinding.MaxReceivedMessageSize = Int32.MaxValue;
             httpBinding.MaxBufferSize = Int32.MaxValue;
             httpBinding.ReaderQuotas.MaxDepth = 32;
             httpBinding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;

@@ -1,5 +1,4 @@
 using PCRInterfaceService.V2_16_0.DataContracts;
-using System.CodeDom.Compiler;
 using System.ServiceModel;
 
 namespace PCRInterfaceService
