@@ -41,12 +41,12 @@ namespace CalriLin.Broker
         /// </summary>
         public IBroker GetClient()
         {
-                ChannelFactory<IBroker> factory = new ChannelFactory<IBroker>(GetBinding(), GetEndpoint());
-                factory.Credentials.UserName.UserName = userName;
-                factory.Credentials.UserName.Password = password;
-                IBroker channel = factory.CreateChannel();
-                ((ICommunicationObject)channel).Closed += (s, e) => factory.Close();
-                return channel;
+            ChannelFactory<IBroker> factory = new ChannelFactory<IBroker>(GetBinding(), GetEndpoint());
+            factory.Credentials.UserName.UserName = userName;
+            factory.Credentials.UserName.Password = password;
+            IBroker channel = factory.CreateChannel();
+            ((ICommunicationObject)channel).Closed += (s, e) => factory.Close();
+            return channel;
         }
 
         /// <summary>
@@ -87,9 +87,7 @@ namespace CalriLin.Broker
 
         internal BasicHttpBinding GetHttpBinding()
         {
-            BasicHttpBinding binding = new BasicHttpBinding();
-
-            return binding;
+            return new BasicHttpBinding();
         }
 
         internal BasicHttpsBinding GetHttpsBinding()

@@ -1,9 +1,8 @@
 using System.ServiceModel;
-using CalriLin.Broker;
 
 namespace CalriLin.Broker
 {
-    public class BrokerServiceClient : System.ServiceModel.ClientBase<IBroker>, IBroker
+    public class BrokerServiceClient : ClientBase<IBroker>, IBroker
     {
 
         public BrokerServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) :
@@ -15,7 +14,7 @@ namespace CalriLin.Broker
         /// Once the channel faults, later calls throw, so a faulted client must be replaced with a
         /// new instance.
         /// </summary>
-        public CalriLin.Broker.DCServidor ConsultaServidor(string dominio)
+        public DCServidor ConsultaServidor(string dominio)
         {
             return base.Channel.ConsultaServidor(dominio);
         }

@@ -7,7 +7,7 @@ namespace CalriLin.V2_12_10
     /// Pass-through proxy: each method hands its arguments unchanged to the channel. The login
     /// travels with every call because this class holds no state of its own.
     /// </summary>
-    public class SELDEBEXGestaoServiceServiceClient_V2_12_10 : System.ServiceModel.ClientBase<ISAPHGestaoServiceWCF_V2_12_10>, ISAPHGestaoServiceWCF_V2_12_10
+    public class SELDEBEXGestaoServiceServiceClient_V2_12_10 : ClientBase<ISAPHGestaoServiceWCF_V2_12_10>, ISAPHGestaoServiceWCF_V2_12_10
     {
 
         /// <summary>
@@ -19,44 +19,44 @@ namespace CalriLin.V2_12_10
         {
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCTesteLogin TesteLogin(DCLogin loginInfo)
+        public DCTesteLogin TesteLogin(DCLogin loginInfo)
         {
             // The channel opens on the first call. Once it faults, every later call on this
             // instance throws, so abort the client and replace it.
             return base.Channel.TesteLogin(loginInfo);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaChamados ConsultaChamados(DCLogin loginInfo, DCConsultaChamados.FiltroChamados filtro)
+        public DCConsultaChamados ConsultaChamados(DCLogin loginInfo, DCConsultaChamados.FiltroChamados filtro)
         {
             return base.Channel.ConsultaChamados(loginInfo, filtro);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaFiltrosEquipes ConsultaFiltrosEquipes(DCLogin loginInfo)
+        public DCConsultaFiltrosEquipes ConsultaFiltrosEquipes(DCLogin loginInfo)
         {
             return base.Channel.ConsultaFiltrosEquipes(loginInfo);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaEquipes ConsultaEquipes(DCLogin loginInfo, DCConsultaEquipes.FiltroEquipes filtro)
+        public DCConsultaEquipes ConsultaEquipes(DCLogin loginInfo, DCConsultaEquipes.FiltroEquipes filtro)
         {
             return base.Channel.ConsultaEquipes(loginInfo, filtro);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaDetalhesEquipes ConsultaDetalhesEquipes(DCLogin loginInfo, int CodigoEquipe)
+        public DCConsultaDetalhesEquipes ConsultaDetalhesEquipes(DCLogin loginInfo, int CodigoEquipe)
         {
             return base.Channel.ConsultaDetalhesEquipes(loginInfo, CodigoEquipe);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaFilaLigacoes ConsultaFilaLigacoes(DCLogin loginInfo, int tipoGrupo)
+        public DCConsultaFilaLigacoes ConsultaFilaLigacoes(DCLogin loginInfo, int tipoGrupo)
         {
             return base.Channel.ConsultaFilaLigacoes(loginInfo, tipoGrupo);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaParametrizacao ConsultaParametrizacao(DCLogin loginInfo)
+        public DCConsultaParametrizacao ConsultaParametrizacao(DCLogin loginInfo)
         {
             return base.Channel.ConsultaParametrizacao(loginInfo);
         }
 
-        public CalriLin.V2_12_10.DataContracts.DCConsultaPosicoesAtendimento ConsultaPosicoesAtendimento(DCLogin loginInfo, int tipoGrupo)
+        public DCConsultaPosicoesAtendimento ConsultaPosicoesAtendimento(DCLogin loginInfo, int tipoGrupo)
         {
             return base.Channel.ConsultaPosicoesAtendimento(loginInfo, tipoGrupo);
         }

@@ -1,6 +1,5 @@
 using CalriLin.V2_15_0.DataContracts;
 using System.ServiceModel;
-using System.ServiceModel.Description;
 
 namespace CalriLin.V2_18_0
 {
