@@ -72,7 +72,7 @@ namespace PCRCore.Presenters
                 ct => {
                     // Only failures matter here. A PCR exception ends the call and the other
                     // handlers report the error.
-                    var data = repositoryPCR.ConfirmaPCR();
+                    repositoryPCR.ConfirmaPCR();
                 },
                 OnCancelException,
                 OnErrorException,
@@ -160,7 +160,7 @@ namespace PCRCore.Presenters
             (
                 taskToExecute: null,
                 ct => {
-                    var retorno = repositoryPCR.ACaminhoPCR();
+                    repositoryPCR.ACaminhoPCR();
                 },
                 () => {
                     // The local flag is set only after the server call succeeds, and the screen is
@@ -189,7 +189,7 @@ namespace PCRCore.Presenters
             (
                 taskToExecute: null,
                 ct => {
-                    var retorno = repositoryPCR.NoLocalPCR();
+                    repositoryPCR.NoLocalPCR();
                 },
                 () => {
                     pcr.EstouNoLocal = true;
@@ -293,7 +293,7 @@ namespace PCRCore.Presenters
             var backGroundTask = new BackGroundTask
             (
                 taskToExecute: null,
-                ct => { var data = repositoryPCR.DesistePCR(); },
+                ct => { repositoryPCR.DesistePCR(); },
                 () => {
                     FinalizarAtendimentoPCR();
                 },
