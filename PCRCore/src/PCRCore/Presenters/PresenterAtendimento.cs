@@ -41,9 +41,9 @@ namespace PCRCore.Presenters
                 repositoryPCR = new RepositoryPCR(pcr.Dominio, equipamentoId.GetIdentificadorEquipamento(), pcr.CodigoPaciente);
                 MostrarDadosPCR();
                 atendimentoView.OnLoadMapEvent += AtendimentoView_OnLoadMapEvent;
-                // One-shot timer with a period of -1. The callback re-arms it, so a check never
-                // overlaps the next one.
-                timerVerificarExistePCR = new Timer(VerificarPCRCallback, null, SettingsManager.Settings.DelayVerificarPCR, -1);
+                // One-shot timer with a period of Timeout.Infinite. The callback re-arms it, so a
+                // check never overlaps the next one.
+                timerVerificarExistePCR = new Timer(VerificarPCRCallback, null, SettingsManager.Settings.DelayVerificarPCR, Timeout.Infinite);
                 return;
             }
             FinalizarAtendimentoPCR();
@@ -57,7 +57,7 @@ namespace PCRCore.Presenters
         {
             continuarVerificando = VerificarPCR();
             if(continuarVerificando)
-                timerVerificarExistePCR.Change(SettingsManager.Settings.DelayVerificarPCR, -1);
+                timerVerificarExistePCR.Change(SettingsManager.Settings.DelayVerificarPCR, Timeout.Infinite);
         }
 
         public bool VerificarPCR()
