@@ -241,11 +241,11 @@ namespace PCRCore.Presenters
         /// A credential failure drops the stored alert before telling the view, so a restart will
         /// not reopen it.
         /// </summary>
-        private void OnCredencialException(string arg1, string arg2)
+        private void OnCredencialException(string mensagem, string dominio)
         {
             RemoverPCREmAtendimento();
             runUiThread.ExecuteOnUiThread(() => {
-                atendimentoView.OnCredencialException(arg1);
+                atendimentoView.OnCredencialException(mensagem);
             });
         }
 

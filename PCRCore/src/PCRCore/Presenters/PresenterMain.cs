@@ -338,11 +338,11 @@ namespace PCRCore.Presenters
             }
         }
 
-        private void PCROnError(string obj)
+        private void PCROnError(string mensagem)
         {
             runUiThread.ExecuteOnUiThread(new Action(() =>
             {
-                mainView.OnError(obj);
+                mainView.OnError(mensagem);
             }));
         }
 
@@ -455,7 +455,7 @@ namespace PCRCore.Presenters
 
         }
 
-        private void RunInBackGrounds(CancellationToken obj, string dominio)
+        private void RunInBackGrounds(CancellationToken ct, string dominio)
         {
             dados = repositoryDispositivo.ConsultaDispositivo(equipamentoId.GetIdentificadorEquipamento(), dominio);
         }
@@ -533,7 +533,7 @@ namespace PCRCore.Presenters
                                        exception => PCROnError(exception),
                                        null,
                                        e => OnPCRException(e),
-                                       (msg, msg2) =>
+                                       (msg, dominio) =>
                                        {
                                            runUiThread.ExecuteOnUiThread(new Action(() =>
                                            {

@@ -156,11 +156,11 @@ namespace PCRCore.Presenters
             view.OnValidationException(msg);
         }
 
-        private void PCROnError(string obj)
+        private void PCROnError(string mensagem)
         {
             runUiThread.ExecuteOnUiThread(new Action(() =>
             {
-                view.OnError(obj);
+                view.OnError(mensagem);
             }));
         }
 

@@ -136,15 +136,15 @@ namespace PCRCore.Presenters
             FacadeStorageProvider.Salvar(listaDispositivo, SettingsManager.Settings.KeyListaDispositivo);
         }
 
-        void OnServidorException(string obj)
+        void OnServidorException(string mensagem)
         {
             // The server's generic error text is shown to the user as an invalid key.
-            if (SettingsManager.Settings.ServidorException == obj)
-                obj = "Chave invalida";
+            if (SettingsManager.Settings.ServidorException == mensagem)
+                mensagem = "Chave invalida";
 
             this.runUiThread.ExecuteOnUiThread(() =>
             {
-                this.registroDispositivoView.OnServidorException(obj);
+                this.registroDispositivoView.OnServidorException(mensagem);
                 this.registroDispositivoView.HabilitaRegistra();
             });
         }
