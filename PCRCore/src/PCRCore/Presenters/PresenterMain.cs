@@ -103,9 +103,9 @@ namespace PCRCore.Presenters
                 {
                     // Age is measured with local time, so DataEnvio is assumed to be local. For
                     // example, sent 40 s ago with TempoExpiraPCR 60 the alert is still shown.
-                    var date = DateTime.Now - dadosNotificaao.DataEnvio;
+                    var tempoDecorrido = DateTime.Now - dadosNotificaao.DataEnvio;
 
-                    if (date.TotalSeconds <= dadosNotificaao.TempoExpiraPCR && !FacadePushNotifications.ExisteCodigoPaciente(dadosNotificaao.CodPaciente))
+                    if (tempoDecorrido.TotalSeconds <= dadosNotificaao.TempoExpiraPCR && !FacadePushNotifications.ExisteCodigoPaciente(dadosNotificaao.CodPaciente))
                     {
                         // The dialog can stay open a long time, so the age is checked again after
                         // the answer; a yes given after expiry is treated as expired.
@@ -373,7 +373,7 @@ namespace PCRCore.Presenters
         {
             try
             {
-                var Dados = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
+                var listaDispositivo = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
 
                 if (lDominiosDelete?.Count > 0)
                 {
@@ -397,9 +397,9 @@ namespace PCRCore.Presenters
                         if (servidor != null)
                         {
                             broker.Remove(servidor);
-                            // Dados is used without a null check; it relies on a stored device
-                            // list existing whenever a domain is to be removed.
-                            Dados.RemoveAll(p => p.TagDominio == servidor.Dominio);
+                            // listaDispositivo is used without a null check; it relies on a stored
+                            // device list existing whenever a domain is to be removed.
+                            listaDispositivo.RemoveAll(p => p.TagDominio == servidor.Dominio);
                         }
                     }
 
@@ -419,7 +419,7 @@ namespace PCRCore.Presenters
                     }
                     else
                     {
-                        FacadeStorageProvider.Salvar(Dados, SettingsManager.Settings.KeyListaDispositivo);
+                        FacadeStorageProvider.Salvar(listaDispositivo, SettingsManager.Settings.KeyListaDispositivo);
                         Broker.SalvaTodaListaServidor(broker);
                     }
 
@@ -523,11 +523,11 @@ namespace PCRCore.Presenters
 
             if (lVoluntario.Exists(p => p.VoluntarioDTO.FCMTopico == topic))
             {
-                IRepositoryDispositivo repositoryPCR = new RepositoryDispositivo();
+                IRepositoryDispositivo repository = new RepositoryDispositivo();
                 DispositivoDTO dispositivo = null;
 
                 new BackGroundTask(() => { },
-                                       (ct) => { dispositivo = repositoryPCR.ConsultaDispositivo(equipamentoId.GetIdentificadorEquipamento(), (SettingsManager.Settings.Predominio + tagBroker).ToLower()); },
+                                       (ct) => { dispositivo = repository.ConsultaDispositivo(equipamentoId.GetIdentificadorEquipamento(), (SettingsManager.Settings.Predominio + tagBroker).ToLower()); },
                                        () => { },
                                        () => { Cancel(); },
                                        exception => PCROnError(exception),

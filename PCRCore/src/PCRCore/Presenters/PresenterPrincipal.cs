@@ -236,9 +236,9 @@ namespace PCRCore.Presenters
         {
             // An unset key reads as false, meaning no registration has been made with the central
             // server.
-            var dados = FacadeStorageProvider.Recuperar<bool>(SettingsManager.Settings.KeyTeveRegistroComCentral);
+            var teveRegistro = FacadeStorageProvider.Recuperar<bool>(SettingsManager.Settings.KeyTeveRegistroComCentral);
 
-            if (dados == true)
+            if (teveRegistro == true)
             {
                 return true;
             }

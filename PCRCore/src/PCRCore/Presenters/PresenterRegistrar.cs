@@ -55,13 +55,13 @@ namespace PCRCore.Presenters
             // The first two characters of the code select the server domain. For example, code
             // "ab123" gives Predominio + "ab". ChaveEhValida has already ensured at least two
             // characters after trimming, so Substring cannot throw.
-            string ChaveMinuscula = this.chave.Substring(0, 2);
+            string prefixoChave = this.chave.Substring(0, 2);
 
             // The handlers are passed by position, so their order must match the BackGroundTask
             // constructor.
-            var BackGroundTask = new BackGroundTask(PreExecute, RunInBackGrounds, PosExecute, Cancel, Error, OnValidationException, OnPCRException, OnCredencialExcepetion, OnServidorException, OnPermissaoException, 20000, "");
+            var backGroundTask = new BackGroundTask(PreExecute, RunInBackGrounds, PosExecute, Cancel, Error, OnValidationException, OnPCRException, OnCredencialExcepetion, OnServidorException, OnPermissaoException, 20000, "");
 
-            BackGroundTask.ExecuteDominio(SettingsManager.Settings.Predominio + ChaveMinuscula);
+            backGroundTask.ExecuteDominio(SettingsManager.Settings.Predominio + prefixoChave);
         }
 
         void PreExecute()
