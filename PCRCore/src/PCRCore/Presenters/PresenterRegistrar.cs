@@ -111,8 +111,7 @@ namespace PCRCore.Presenters
         /// </summary>
         void SalvaDispositivo(DispositivoDTO dispositivo)
         {
-            List<DispositivoDTO> listaDispositivo = null;
-            listaDispositivo = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
+            List<DispositivoDTO> listaDispositivo = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
 
             if (listaDispositivo != null)
             {
