@@ -6,10 +6,8 @@ using PCRCore.DTO;
 using PCRCore.Enumeradores;
 using PCRCore.Interfaces;
 using PCRCore.Repository.PCR;
-using PCRCore.Views;
 using static PCRCore.Views.IContractAtendimentoView;
 using PCRCore.Facades;
-using static PCRCore.Views.IContractAtendimentoView.IAtendimentoView;
 
 namespace PCRCore.Presenters
 {

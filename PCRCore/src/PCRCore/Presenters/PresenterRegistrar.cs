@@ -1,7 +1,6 @@
 using PCRCore.BLL;
 using PCRCore.BLL.Settings;
 using PCRCore.DTO;
-using PCRCore.Exceptions;
 using PCRCore.Facades;
 using PCRCore.Interfaces;
 using PCRCore.Repository;
