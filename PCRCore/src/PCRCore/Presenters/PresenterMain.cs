@@ -199,10 +199,10 @@ namespace PCRCore.Presenters
                                                    false)))
                                      {
                                          FacadePushNotifications.LimparDadosNotificacao();
-                                         runUiThread.ExecuteOnUiThread(new Action(() =>
+                                         runUiThread.ExecuteOnUiThread(() =>
                                          {
                                              mainView.NavegarParaTelaAtendimento();
-                                         }));
+                                         });
                                      }
                                  },
 
@@ -317,7 +317,7 @@ namespace PCRCore.Presenters
                             }
                             else
                             {
-                                runUiThread.ExecuteOnUiThread(new Action(() => { mainView.OnError(e.Message); }));
+                                runUiThread.ExecuteOnUiThread(() => { mainView.OnError(e.Message); });
                                 BaseAppCenter.AppCrash(e, string.Empty, string.Empty);
                             }
                         }
@@ -340,28 +340,28 @@ namespace PCRCore.Presenters
 
         private void PCROnError(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnError(mensagem);
-            }));
+            });
         }
 
         private void PCROnCredencialException(string mensagem)
         {
             FacadeStorageProvider.Remover<PCREmAtendimento>();
 
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnCredencialException(mensagem);
-            }));
+            });
         }
 
         private void OnServidorException(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnServidorException(mensagem);
-            }));
+            });
         }
 
         /// <summary>
@@ -439,10 +439,10 @@ namespace PCRCore.Presenters
             }
             catch (CredencialException e)
             {
-                runUiThread.ExecuteOnUiThread(new Action(() =>
+                runUiThread.ExecuteOnUiThread(() =>
                 {
                     mainView.OnCredencialException(e.Message);
-                }));
+                });
             }
             catch (Exception e)
             {
@@ -481,10 +481,10 @@ namespace PCRCore.Presenters
 
             FacadeStorageProvider.Remover<PCREmAtendimento>();
 
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnPCRException(msg);
-            }));
+            });
 
             chamarPCRException = true;
         }
@@ -535,10 +535,10 @@ namespace PCRCore.Presenters
                                        e => OnPCRException(e),
                                        (msg, dominio) =>
                                        {
-                                           runUiThread.ExecuteOnUiThread(new Action(() =>
+                                           runUiThread.ExecuteOnUiThread(() =>
                                            {
                                                mainView.OnValidationException(SettingsManager.Settings.CredencialException);
-                                           }));
+                                           });
 
                                            FacadePushNotifications.ReceberMensagem(message, true, args);
                                        },

@@ -111,10 +111,10 @@ namespace PCRCore.Presenters
                                              // Alert data is cleared and the screen opened only
                                              // after the case was saved.
                                              FacadePushNotifications.LimparDadosNotificacao();
-                                             runUiThread.ExecuteOnUiThread(new Action(() =>
+                                             runUiThread.ExecuteOnUiThread(() =>
                                              {
                                                  view.NavegarParaTelaAtendimento();
-                                             }));
+                                             });
                                          }
                                      },
                         () => { Cancel(); },
@@ -131,10 +131,10 @@ namespace PCRCore.Presenters
 
         private void OnServidorException(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 view.OnServidorException(mensagem);
-            }));
+            });
         }
 
         /// <summary>
@@ -145,10 +145,10 @@ namespace PCRCore.Presenters
         {
             FacadeStorageProvider.Remover<PCREmAtendimento>();
 
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 view.OnPCRException(msg);
-            }));
+            });
         }
 
         private void OnValidationException(string msg)
@@ -158,10 +158,10 @@ namespace PCRCore.Presenters
 
         private void PCROnError(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 view.OnError(mensagem);
-            }));
+            });
         }
 
         private void Cancel()
