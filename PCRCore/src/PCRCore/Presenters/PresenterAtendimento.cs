@@ -6,10 +6,8 @@ using PCRCore.DTO;
 using PCRCore.Enumeradores;
 using PCRCore.Interfaces;
 using PCRCore.Repository.PCR;
-using PCRCore.Views;
 using static PCRCore.Views.IContractAtendimentoView;
 using PCRCore.Facades;
-using static PCRCore.Views.IContractAtendimentoView.IAtendimentoView;
 
 namespace PCRCore.Presenters
 {
@@ -41,9 +39,9 @@ namespace PCRCore.Presenters
                 repositoryPCR = new RepositoryPCR(pcr.Dominio, equipamentoId.GetIdentificadorEquipamento(), pcr.CodigoPaciente);
                 MostrarDadosPCR();
                 atendimentoView.OnLoadMapEvent += AtendimentoView_OnLoadMapEvent;
-                // One-shot timer with a period of -1. The callback re-arms it, so a check never
-                // overlaps the next one.
-                timerVerificarExistePCR = new Timer(VerificarPCRCallback, null, SettingsManager.Settings.DelayVerificarPCR, -1);
+                // One-shot timer with a period of Timeout.Infinite. The callback re-arms it, so a
+                // check never overlaps the next one.
+                timerVerificarExistePCR = new Timer(VerificarPCRCallback, null, SettingsManager.Settings.DelayVerificarPCR, Timeout.Infinite);
                 return;
             }
             FinalizarAtendimentoPCR();
@@ -57,7 +55,7 @@ namespace PCRCore.Presenters
         {
             continuarVerificando = VerificarPCR();
             if(continuarVerificando)
-                timerVerificarExistePCR.Change(SettingsManager.Settings.DelayVerificarPCR, -1);
+                timerVerificarExistePCR.Change(SettingsManager.Settings.DelayVerificarPCR, Timeout.Infinite);
         }
 
         public bool VerificarPCR()
@@ -72,7 +70,7 @@ namespace PCRCore.Presenters
                 ct => {
                     // Only failures matter here. A PCR exception ends the call and the other
                     // handlers report the error.
-                    var data = repositoryPCR.ConfirmaPCR();
+                    repositoryPCR.ConfirmaPCR();
                 },
                 OnCancelException,
                 OnErrorException,
@@ -160,7 +158,7 @@ namespace PCRCore.Presenters
             (
                 taskToExecute: null,
                 ct => {
-                    var retorno = repositoryPCR.ACaminhoPCR();
+                    repositoryPCR.ACaminhoPCR();
                 },
                 () => {
                     // The local flag is set only after the server call succeeds, and the screen is
@@ -189,7 +187,7 @@ namespace PCRCore.Presenters
             (
                 taskToExecute: null,
                 ct => {
-                    var retorno = repositoryPCR.NoLocalPCR();
+                    repositoryPCR.NoLocalPCR();
                 },
                 () => {
                     pcr.EstouNoLocal = true;
@@ -241,11 +239,11 @@ namespace PCRCore.Presenters
         /// A credential failure drops the stored alert before telling the view, so a restart will
         /// not reopen it.
         /// </summary>
-        private void OnCredencialException(string arg1, string arg2)
+        private void OnCredencialException(string mensagem, string dominio)
         {
             RemoverPCREmAtendimento();
             runUiThread.ExecuteOnUiThread(() => {
-                atendimentoView.OnCredencialException(arg1);
+                atendimentoView.OnCredencialException(mensagem);
             });
         }
 
@@ -293,7 +291,7 @@ namespace PCRCore.Presenters
             var backGroundTask = new BackGroundTask
             (
                 taskToExecute: null,
-                ct => { var data = repositoryPCR.DesistePCR(); },
+                ct => { repositoryPCR.DesistePCR(); },
                 () => {
                     FinalizarAtendimentoPCR();
                 },

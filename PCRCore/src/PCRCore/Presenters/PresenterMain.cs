@@ -103,9 +103,9 @@ namespace PCRCore.Presenters
                 {
                     // Age is measured with local time, so DataEnvio is assumed to be local. For
                     // example, sent 40 s ago with TempoExpiraPCR 60 the alert is still shown.
-                    var date = DateTime.Now - dadosNotificaao.DataEnvio;
+                    var tempoDecorrido = DateTime.Now - dadosNotificaao.DataEnvio;
 
-                    if (date.TotalSeconds <= dadosNotificaao.TempoExpiraPCR && !FacadePushNotifications.ExisteCodigoPaciente(dadosNotificaao.CodPaciente))
+                    if (tempoDecorrido.TotalSeconds <= dadosNotificaao.TempoExpiraPCR && !FacadePushNotifications.ExisteCodigoPaciente(dadosNotificaao.CodPaciente))
                     {
                         // The dialog can stay open a long time, so the age is checked again after
                         // the answer; a yes given after expiry is treated as expired.
@@ -199,10 +199,10 @@ namespace PCRCore.Presenters
                                                    false)))
                                      {
                                          FacadePushNotifications.LimparDadosNotificacao();
-                                         runUiThread.ExecuteOnUiThread(new Action(() =>
+                                         runUiThread.ExecuteOnUiThread(() =>
                                          {
                                              mainView.NavegarParaTelaAtendimento();
-                                         }));
+                                         });
                                      }
                                  },
 
@@ -317,7 +317,7 @@ namespace PCRCore.Presenters
                             }
                             else
                             {
-                                runUiThread.ExecuteOnUiThread(new Action(() => { mainView.OnError(e.Message); }));
+                                runUiThread.ExecuteOnUiThread(() => { mainView.OnError(e.Message); });
                                 BaseAppCenter.AppCrash(e, string.Empty, string.Empty);
                             }
                         }
@@ -338,30 +338,30 @@ namespace PCRCore.Presenters
             }
         }
 
-        private void PCROnError(string obj)
+        private void PCROnError(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
-                mainView.OnError(obj);
-            }));
+                mainView.OnError(mensagem);
+            });
         }
 
         private void PCROnCredencialException(string mensagem)
         {
             FacadeStorageProvider.Remover<PCREmAtendimento>();
 
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnCredencialException(mensagem);
-            }));
+            });
         }
 
         private void OnServidorException(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnServidorException(mensagem);
-            }));
+            });
         }
 
         /// <summary>
@@ -373,7 +373,7 @@ namespace PCRCore.Presenters
         {
             try
             {
-                var Dados = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
+                var listaDispositivo = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
 
                 if (lDominiosDelete?.Count > 0)
                 {
@@ -397,9 +397,9 @@ namespace PCRCore.Presenters
                         if (servidor != null)
                         {
                             broker.Remove(servidor);
-                            // Dados is used without a null check; it relies on a stored device
-                            // list existing whenever a domain is to be removed.
-                            Dados.RemoveAll(p => p.TagDominio == servidor.Dominio);
+                            // listaDispositivo is used without a null check; it relies on a stored
+                            // device list existing whenever a domain is to be removed.
+                            listaDispositivo.RemoveAll(p => p.TagDominio == servidor.Dominio);
                         }
                     }
 
@@ -419,7 +419,7 @@ namespace PCRCore.Presenters
                     }
                     else
                     {
-                        FacadeStorageProvider.Salvar(Dados, SettingsManager.Settings.KeyListaDispositivo);
+                        FacadeStorageProvider.Salvar(listaDispositivo, SettingsManager.Settings.KeyListaDispositivo);
                         Broker.SalvaTodaListaServidor(broker);
                     }
 
@@ -439,10 +439,10 @@ namespace PCRCore.Presenters
             }
             catch (CredencialException e)
             {
-                runUiThread.ExecuteOnUiThread(new Action(() =>
+                runUiThread.ExecuteOnUiThread(() =>
                 {
                     mainView.OnCredencialException(e.Message);
-                }));
+                });
             }
             catch (Exception e)
             {
@@ -455,7 +455,7 @@ namespace PCRCore.Presenters
 
         }
 
-        private void RunInBackGrounds(CancellationToken obj, string dominio)
+        private void RunInBackGrounds(CancellationToken ct, string dominio)
         {
             dados = repositoryDispositivo.ConsultaDispositivo(equipamentoId.GetIdentificadorEquipamento(), dominio);
         }
@@ -481,10 +481,10 @@ namespace PCRCore.Presenters
 
             FacadeStorageProvider.Remover<PCREmAtendimento>();
 
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 mainView.OnPCRException(msg);
-            }));
+            });
 
             chamarPCRException = true;
         }
@@ -523,22 +523,22 @@ namespace PCRCore.Presenters
 
             if (lVoluntario.Exists(p => p.VoluntarioDTO.FCMTopico == topic))
             {
-                IRepositoryDispositivo repositoryPCR = new RepositoryDispositivo();
+                IRepositoryDispositivo repository = new RepositoryDispositivo();
                 DispositivoDTO dispositivo = null;
 
                 new BackGroundTask(() => { },
-                                       (ct) => { dispositivo = repositoryPCR.ConsultaDispositivo(equipamentoId.GetIdentificadorEquipamento(), (SettingsManager.Settings.Predominio + tagBroker).ToLower()); },
+                                       (ct) => { dispositivo = repository.ConsultaDispositivo(equipamentoId.GetIdentificadorEquipamento(), (SettingsManager.Settings.Predominio + tagBroker).ToLower()); },
                                        () => { },
                                        () => { Cancel(); },
                                        exception => PCROnError(exception),
                                        null,
                                        e => OnPCRException(e),
-                                       (msg, msg2) =>
+                                       (msg, dominio) =>
                                        {
-                                           runUiThread.ExecuteOnUiThread(new Action(() =>
+                                           runUiThread.ExecuteOnUiThread(() =>
                                            {
                                                mainView.OnValidationException(SettingsManager.Settings.CredencialException);
-                                           }));
+                                           });
 
                                            FacadePushNotifications.ReceberMensagem(message, true, args);
                                        },

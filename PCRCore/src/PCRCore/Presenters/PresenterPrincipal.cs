@@ -111,10 +111,10 @@ namespace PCRCore.Presenters
                                              // Alert data is cleared and the screen opened only
                                              // after the case was saved.
                                              FacadePushNotifications.LimparDadosNotificacao();
-                                             runUiThread.ExecuteOnUiThread(new Action(() =>
+                                             runUiThread.ExecuteOnUiThread(() =>
                                              {
                                                  view.NavegarParaTelaAtendimento();
-                                             }));
+                                             });
                                          }
                                      },
                         () => { Cancel(); },
@@ -131,10 +131,10 @@ namespace PCRCore.Presenters
 
         private void OnServidorException(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 view.OnServidorException(mensagem);
-            }));
+            });
         }
 
         /// <summary>
@@ -145,10 +145,10 @@ namespace PCRCore.Presenters
         {
             FacadeStorageProvider.Remover<PCREmAtendimento>();
 
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
                 view.OnPCRException(msg);
-            }));
+            });
         }
 
         private void OnValidationException(string msg)
@@ -156,12 +156,12 @@ namespace PCRCore.Presenters
             view.OnValidationException(msg);
         }
 
-        private void PCROnError(string obj)
+        private void PCROnError(string mensagem)
         {
-            runUiThread.ExecuteOnUiThread(new Action(() =>
+            runUiThread.ExecuteOnUiThread(() =>
             {
-                view.OnError(obj);
-            }));
+                view.OnError(mensagem);
+            });
         }
 
         private void Cancel()
@@ -236,9 +236,9 @@ namespace PCRCore.Presenters
         {
             // An unset key reads as false, meaning no registration has been made with the central
             // server.
-            var dados = FacadeStorageProvider.Recuperar<bool>(SettingsManager.Settings.KeyTeveRegistroComCentral);
+            var teveRegistro = FacadeStorageProvider.Recuperar<bool>(SettingsManager.Settings.KeyTeveRegistroComCentral);
 
-            if (dados == true)
+            if (teveRegistro == true)
             {
                 return true;
             }

@@ -1,7 +1,6 @@
 using PCRCore.BLL;
 using PCRCore.BLL.Settings;
 using PCRCore.DTO;
-using PCRCore.Exceptions;
 using PCRCore.Facades;
 using PCRCore.Interfaces;
 using PCRCore.Repository;
@@ -55,13 +54,13 @@ namespace PCRCore.Presenters
             // The first two characters of the code select the server domain. For example, code
             // "ab123" gives Predominio + "ab". ChaveEhValida has already ensured at least two
             // characters after trimming, so Substring cannot throw.
-            string ChaveMinuscula = this.chave.Substring(0, 2);
+            string prefixoChave = this.chave.Substring(0, 2);
 
             // The handlers are passed by position, so their order must match the BackGroundTask
             // constructor.
-            var BackGroundTask = new BackGroundTask(PreExecute, RunInBackGrounds, PosExecute, Cancel, Error, OnValidationException, OnPCRException, OnCredencialExcepetion, OnServidorException, OnPermissaoException, 20000, "");
+            var backGroundTask = new BackGroundTask(PreExecute, RunInBackGrounds, PosExecute, Cancel, Error, OnValidationException, OnPCRException, OnCredencialExcepetion, OnServidorException, OnPermissaoException, 20000, "");
 
-            BackGroundTask.ExecuteDominio(SettingsManager.Settings.Predominio + ChaveMinuscula);
+            backGroundTask.ExecuteDominio(SettingsManager.Settings.Predominio + prefixoChave);
         }
 
         void PreExecute()
@@ -111,8 +110,7 @@ namespace PCRCore.Presenters
         /// </summary>
         void SalvaDispositivo(DispositivoDTO dispositivo)
         {
-            List<DispositivoDTO> listaDispositivo = null;
-            listaDispositivo = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
+            List<DispositivoDTO> listaDispositivo = FacadeStorageProvider.Recuperar<List<DispositivoDTO>>(SettingsManager.Settings.KeyListaDispositivo);
 
             if (listaDispositivo != null)
             {
@@ -136,15 +134,15 @@ namespace PCRCore.Presenters
             FacadeStorageProvider.Salvar(listaDispositivo, SettingsManager.Settings.KeyListaDispositivo);
         }
 
-        void OnServidorException(string obj)
+        void OnServidorException(string mensagem)
         {
             // The server's generic error text is shown to the user as an invalid key.
-            if (SettingsManager.Settings.ServidorException == obj)
-                obj = "Chave invalida";
+            if (SettingsManager.Settings.ServidorException == mensagem)
+                mensagem = "Chave invalida";
 
             this.runUiThread.ExecuteOnUiThread(() =>
             {
-                this.registroDispositivoView.OnServidorException(obj);
+                this.registroDispositivoView.OnServidorException(mensagem);
                 this.registroDispositivoView.HabilitaRegistra();
             });
         }
