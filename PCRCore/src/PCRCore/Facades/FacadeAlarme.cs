@@ -9,7 +9,7 @@ namespace PCRCore.Facades
     {
         private static IMediaPlayer mediaPlayer;
 
-        public static void Carrega(PCRCore.Interfaces.IMediaPlayer mediaPlayer)
+        public static void Carrega(IMediaPlayer mediaPlayer)
         {
             FacadeAlarme.mediaPlayer = mediaPlayer;
         }

@@ -30,32 +30,32 @@ namespace PCRCore.Servicos
             get
             {
                 return new BrokerConnectorWCF(
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerServiceUri,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerServiceUserName,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerServicePassword,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerOpenTimeoutSeconds,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerCloseTimeoutSeconds,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerSendTimeoutSeconds,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerReceiveTimeoutSeconds
+                    SettingsManager.Settings.BrokerServiceUri,
+                    SettingsManager.Settings.BrokerServiceUserName,
+                    SettingsManager.Settings.BrokerServicePassword,
+                    SettingsManager.Settings.BrokerOpenTimeoutSeconds,
+                    SettingsManager.Settings.BrokerCloseTimeoutSeconds,
+                    SettingsManager.Settings.BrokerSendTimeoutSeconds,
+                    SettingsManager.Settings.BrokerReceiveTimeoutSeconds
                     );
             }
         }
 
         public static void Carrega(Interfaces.IStorageProvider storage)
         {
-            PCRCore.Facades.FacadeStorageProvider.Carrega(storage);
+            FacadeStorageProvider.Carrega(storage);
         }
 
-        private static PCRCore.DTO.ServidorDTO RecuperaServidorSalvo()
+        private static ServidorDTO RecuperaServidorSalvo()
         {
             // Retornar
             return FacadeStorageProvider.Recuperar<ServidorDTO>();
         }
 
-        public static List<PCRCore.BLL.ServidorEFCM> RecuperaListaServidorSalvo()
+        public static List<ServidorEFCM> RecuperaListaServidorSalvo()
         {
-            List<PCRCore.BLL.ServidorEFCM> lista = new List<ServidorEFCM>();
-            lista = FacadeStorageProvider.Recuperar<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
+            List<ServidorEFCM> lista = new List<ServidorEFCM>();
+            lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
             return lista;
         }
@@ -65,7 +65,7 @@ namespace PCRCore.Servicos
         /// the answer. Otherwise, cache entries are matched by exact, case-sensitive Dominio, and a
         /// null stored list counts as no entry.
         /// </summary>
-        public static PCRCore.DTO.ServidorDTO RecuperaServidorDominio(string dominio, bool forceBroker)
+        public static ServidorDTO RecuperaServidorDominio(string dominio, bool forceBroker)
         {
             try
             {
@@ -82,9 +82,9 @@ namespace PCRCore.Servicos
 
                 ServidorDTO server = new ServidorDTO();
 
-                List<PCRCore.BLL.ServidorEFCM> lista = new List<ServidorEFCM>();
+                List<ServidorEFCM> lista = new List<ServidorEFCM>();
 
-                lista = FacadeStorageProvider.Recuperar<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
+                lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
                 ServidorEFCM server2 = new ServidorEFCM();
                 server2 = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
@@ -135,17 +135,17 @@ namespace PCRCore.Servicos
 
         public static bool DeleteTodaListaServidor()
         {
-            return FacadeStorageProvider.Remover<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
+            return FacadeStorageProvider.Remover<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
         }
 
         /// <summary>
         /// An empty list returns false without writing, so this cannot clear the cache. A null list
         /// throws.
         /// </summary>
-        public static bool SalvaTodaListaServidor(List<PCRCore.BLL.ServidorEFCM> lServidores)
+        public static bool SalvaTodaListaServidor(List<ServidorEFCM> lServidores)
         {
             if (lServidores.Count > 0)
-                return FacadeStorageProvider.Salvar<List<PCRCore.BLL.ServidorEFCM>>(lServidores, SettingsManager.Settings.KeyListaBroker);
+                return FacadeStorageProvider.Salvar<List<ServidorEFCM>>(lServidores, SettingsManager.Settings.KeyListaBroker);
             else
                 return false;
         }
@@ -159,9 +159,9 @@ namespace PCRCore.Servicos
 
             if (servidor?.Dominio is not null)
             {
-                List<PCRCore.BLL.ServidorEFCM> lista = null;
+                List<ServidorEFCM> lista = null;
 
-                lista = FacadeStorageProvider.Recuperar<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
+                lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
                 ServidorEFCM server2 = new ServidorEFCM(servidor.Dominio, servidor.UserName, servidor.Password, servidor.Uri, servidor.Validade, FCMTopic);
 
@@ -176,7 +176,7 @@ namespace PCRCore.Servicos
                     return SalvaTodaListaServidor(lista);
                 }
 
-                return SalvaTodaListaServidor(new List<PCRCore.BLL.ServidorEFCM>() { server2 });
+                return SalvaTodaListaServidor(new List<ServidorEFCM>() { server2 });
             }
 
             return false;
@@ -209,7 +209,7 @@ namespace PCRCore.Servicos
                     // Expiry is in local time. For example, a lookup at 10:00 with
                     // BrokerPrazoEmMinutos = 30 gives Validade 10:30. Callers compare it with
                     // DateTime.Now.
-                    return new ServidorDTO(dom, user, password, uri, DateTime.Now.AddMinutes(PCRCore.BLL.Settings.SettingsManager.Settings.BrokerPrazoEmMinutos));
+                    return new ServidorDTO(dom, user, password, uri, DateTime.Now.AddMinutes(SettingsManager.Settings.BrokerPrazoEmMinutos));
 
                 }
                 else
@@ -255,7 +255,7 @@ namespace PCRCore.Servicos
             server.Dominio = server.Dominio;
             server.UserName = server.UserName;
             if (!expirado)
-                server.Password = PCRCore.Util.Cryptography.DecryptString(server.Password, server.UserName);
+                server.Password = Cryptography.DecryptString(server.Password, server.UserName);
             server.Uri = server.Uri;
 
             return server;
@@ -274,7 +274,7 @@ namespace PCRCore.Servicos
                 //Decriptado nao esta salvo
                 if (!string.IsNullOrWhiteSpace(servidor?.Password))
                 {
-                    servidor.Password = PCRCore.Util.Cryptography.DecryptString(servidor.Password, servidor.UserName);
+                    servidor.Password = Cryptography.DecryptString(servidor.Password, servidor.UserName);
                 }
 
                 return servidor;
