@@ -1,4 +1,3 @@
-using PCRCore.Interfaces;
 using PCRCore.Servicos;
 using PCRCore.BLL.Settings;
 using System;

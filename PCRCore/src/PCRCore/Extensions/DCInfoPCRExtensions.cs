@@ -1,5 +1,3 @@
-using PCRCore.BLL;
-using PCRCore.BLL.Settings;
 using PCRCore.DTO;
 using PCRInterfaceService.V2_16_0.DataContracts;
 

@@ -1,8 +1,6 @@
 using PCRCore.DTO;
 using PCRCore.Exceptions;
 using PCRCore.Servicos;
-using PCRCore.BLL.Settings;
-using PCRInterfaceService.V2_16_0;
 using PCRInterfaceService.V2_16_0.DataContracts;
 
 namespace PCRCore.Extensions

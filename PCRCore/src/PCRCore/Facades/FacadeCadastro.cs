@@ -1,10 +1,5 @@
 using System;
 using PCRCore.Interfaces;
-using PCRCore.DTO;
-using PCRCore.Repository;
-using PCRCore.Util;
-using PCRCore.BLL.Settings;
-using PCRCore.Exceptions;
 
 namespace PCRCore.Facades
 {

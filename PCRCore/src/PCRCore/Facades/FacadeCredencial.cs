@@ -1,7 +1,5 @@
 using PCRCore.DTO;
 using PCRCore.Interfaces;
-using PCRCore.Repository;
-using PCRCore.BLL.Settings;
 using PCRCore.Exceptions;
 
 namespace PCRCore.Facades

@@ -6,9 +6,7 @@ using PCRCore.DTO;
 using PCRCore.BLL.Settings;
 using CalriLin.Broker;
 using PCRCore.Facades;
-using static PCRCore.BLL.Settings.SettingsManager;
 using PCRCore.Exceptions;
-using static System.Net.WebRequestMethods;
 using PCRCore.Util;
 
 namespace PCRCore.Servicos

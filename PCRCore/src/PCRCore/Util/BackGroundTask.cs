@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Exceptions;
-using Timer = System.Timers.Timer;
 
 namespace PCRCore.Util
 {

@@ -1,5 +1,3 @@
-using PCRCore.DTO;
-using PCRDroid.Util;
 using System.Threading.Tasks;
 
 namespace PCRCore.Views
