@@ -12,9 +12,7 @@ namespace PCRCore.Extensions
         {
             if (dCErro != null)
             {
-                var erroDTO = new ErroDTO(dCErro.Mensagem, dCErro.Codigo);
-
-                return erroDTO;
+                return new ErroDTO(dCErro.Mensagem, dCErro.Codigo);
             }
             else
                 return null;

@@ -16,12 +16,10 @@ namespace PCRCore.Extensions
                 var pacienteDTO = dCInfoPCR?.Paciente?.ParaPacienteDTO();
                 var localDNTO = dCInfoPCR?.Local?.ParaLocalDTO();
 
-                var informacaoPCRDTO = new InformacaoPCRDTO(pacienteDTO
+                return new InformacaoPCRDTO(pacienteDTO
                                                             , localDNTO
                                                             , dCInfoPCR?.Solicitante
                                                             , dCInfoPCR?.TelefoneCentral);
-
-                return informacaoPCRDTO;
             }
             else
                 return null;

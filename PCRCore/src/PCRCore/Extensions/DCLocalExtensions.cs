@@ -12,9 +12,7 @@ namespace PCRCore.Extensions
         {
             if (dCLocal != null)
             {
-                var localDTO = new LocalDTO(dCLocal.Latitude, dCLocal.Longitude, dCLocal.Endereco);
-
-                return localDTO;
+                return new LocalDTO(dCLocal.Latitude, dCLocal.Longitude, dCLocal.Endereco);
             }
             else
                 return null;

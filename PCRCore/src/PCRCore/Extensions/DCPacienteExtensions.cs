@@ -12,9 +12,7 @@ namespace PCRCore.Extensions
         {
             if (dCPaciente != null)
             {
-                var pacienteDTO = new PacienteDTO(dCPaciente.Nome, dCPaciente.Idade, dCPaciente.Sexo);
-
-                return pacienteDTO;
+                return new PacienteDTO(dCPaciente.Nome, dCPaciente.Idade, dCPaciente.Sexo);
             }
             else
                 return null;

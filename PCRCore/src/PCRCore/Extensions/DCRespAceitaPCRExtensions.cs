@@ -17,9 +17,7 @@ namespace PCRCore.Extensions
 
             var informacaoPCRDTO = dCRespAceitaPCR?.Info?.ParaInformacaoPCRDTO();
 
-            var aceitarPCRDTO = new AceitaPCRDTO(informacaoPCRDTO);
-
-            return aceitarPCRDTO;
+            return new AceitaPCRDTO(informacaoPCRDTO);
         }
     }
 }

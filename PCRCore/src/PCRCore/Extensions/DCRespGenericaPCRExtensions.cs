@@ -17,10 +17,7 @@ namespace PCRCore.Extensions
                 ExceptionHandler.LancarExcecoesEnumerador(dCRespGenerica.Erro);
             }
 
-            ErroDTO erro = null;
-            var respostaGenerica = new RespostaGenericaDTO(erro);
-
-            return respostaGenerica;
+            return new RespostaGenericaDTO(null);
         }
     }
 }

@@ -13,9 +13,7 @@ namespace PCRCore.Extensions
         {
             if (dCVoluntario != null)
             {
-                var voluntarioDTO = new VoluntarioDTO(dCVoluntario?.Nome, dCVoluntario?.DDD, dCVoluntario?.Celular, dCVoluntario?.FCMTopico, dCVoluntario?.Central);
-
-                return voluntarioDTO;
+                return new VoluntarioDTO(dCVoluntario?.Nome, dCVoluntario?.DDD, dCVoluntario?.Celular, dCVoluntario?.FCMTopico, dCVoluntario?.Central);
             }
             else
                 return null;
