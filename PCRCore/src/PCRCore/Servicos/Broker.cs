@@ -52,10 +52,7 @@ namespace PCRCore.Servicos
 
         public static List<ServidorEFCM> RecuperaListaServidorSalvo()
         {
-            List<ServidorEFCM> lista = new List<ServidorEFCM>();
-            lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
-
-            return lista;
+            return FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
         }
 
         /// <summary>
@@ -80,12 +77,9 @@ namespace PCRCore.Servicos
 
                 ServidorDTO server = new ServidorDTO();
 
-                List<ServidorEFCM> lista = new List<ServidorEFCM>();
+                List<ServidorEFCM> lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
-                lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
-
-                ServidorEFCM server2 = new ServidorEFCM();
-                server2 = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
+                ServidorEFCM server2 = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
 
                 // Server not found or expired
                 if (server2 == null)
@@ -157,9 +151,7 @@ namespace PCRCore.Servicos
 
             if (servidor?.Dominio is not null)
             {
-                List<ServidorEFCM> lista = null;
-
-                lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
+                List<ServidorEFCM> lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
                 ServidorEFCM server2 = new ServidorEFCM(servidor.Dominio, servidor.UserName, servidor.Password, servidor.Uri, servidor.Validade, FCMTopic);
 
@@ -199,15 +191,10 @@ namespace PCRCore.Servicos
                         throw new ServidorException(SettingsManager.Settings.ServidorException);
                     }
 
-                    string dom = servidor.Dominio;
-                    string user = servidor.Usuario;
-                    string password = servidor.Senha;
-                    string uri = servidor.Uri;
-
                     // Expiry is in local time. For example, a lookup at 10:00 with
                     // BrokerPrazoEmMinutos = 30 gives Validade 10:30. Callers compare it with
                     // DateTime.Now.
-                    return new ServidorDTO(dom, user, password, uri, DateTime.Now.AddMinutes(SettingsManager.Settings.BrokerPrazoEmMinutos));
+                    return new ServidorDTO(servidor.Dominio, servidor.Usuario, servidor.Senha, servidor.Uri, DateTime.Now.AddMinutes(SettingsManager.Settings.BrokerPrazoEmMinutos));
 
                 }
                 else
