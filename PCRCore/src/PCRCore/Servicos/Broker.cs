@@ -237,11 +237,8 @@ namespace PCRCore.Servicos
                 throw new ValidationException("Dados de servidor inválidos para o domínio: " + server?.Dominio);
             }
 
-            server.Dominio = server.Dominio;
-            server.UserName = server.UserName;
             if (!expirado)
                 server.Password = Cryptography.DecryptString(server.Password, server.UserName);
-            server.Uri = server.Uri;
 
             return server;
         }
