@@ -271,8 +271,6 @@ namespace PCRCore.Facades
                     if (pcrEmAtendimento == null)
                     {
 
-                        var Posicao = new CoordenadaDTO(notificacao.Latitude, notificacao.Longitude);
-
                         // The elapsed time is compared in seconds. For example, with
                         // TempoExpiraPCR at 120, an alert sent 90 s ago passes and one sent 130 s
                         // ago is dropped.
@@ -343,7 +341,6 @@ namespace PCRCore.Facades
                     var pcrEmAtendimento = FacadeStorageProvider.Recuperar<PCREmAtendimento>();
                     if (pcrEmAtendimento == null)
                     {
-                        var Posicao = new CoordenadaDTO(notificacao.Latitude, notificacao.Longitude);
                         var subtracao = DateTime.Now - notificacao.DataEnvio;
 
                         if (subtracao.TotalSeconds <= notificacao.TempoExpiraPCR && FacadeGPS.StatusGPS())
