@@ -14,10 +14,10 @@ namespace PCRCore.Extensions
             if (dCInfoPCR != null)
             {
                 var pacienteDTO = dCInfoPCR?.Paciente?.ParaPacienteDTO();
-                var localDNTO = dCInfoPCR?.Local?.ParaLocalDTO();
+                var localDTO = dCInfoPCR?.Local?.ParaLocalDTO();
 
                 return new InformacaoPCRDTO(pacienteDTO
-                                                            , localDNTO
+                                                            , localDTO
                                                             , dCInfoPCR?.Solicitante
                                                             , dCInfoPCR?.TelefoneCentral);
             }

@@ -6,7 +6,7 @@ namespace PCRCore.Facades
 {
     public static class FacadeCredencial
     {
-        private static CredencialDTO tempLoginComCredecial;
+        private static CredencialDTO credencialAtual;
         private static IEquipamentoId idEquipamento;
 
         private static bool logado = false;
@@ -52,7 +52,7 @@ namespace PCRCore.Facades
         {
             if (!logado)
                 throw new ValidationException("Usuário não está logado!");
-            return tempLoginComCredecial;
+            return credencialAtual;
         }
     }
 }

@@ -93,9 +93,9 @@ namespace PCRCore.Facades
             {
                 string key = typeof(T).Name;
 
-                var objAux = StorageProvider.Recuperar<T>(key);
+                var objSalvo = StorageProvider.Recuperar<T>(key);
 
-                if (objAux == null) return false;
+                if (objSalvo == null) return false;
 
                 StorageProvider.Remover<T>(key);
 

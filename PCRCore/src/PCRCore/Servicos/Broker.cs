@@ -79,24 +79,24 @@ namespace PCRCore.Servicos
 
                 List<ServidorEFCM> lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
-                ServidorEFCM server2 = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
+                ServidorEFCM servidorSalvo = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
 
                 // Server not found or expired
-                if (server2 == null)
+                if (servidorSalvo == null)
                 {
                     server = AtualizaServidorViaBroker(true, dominio);
                 }
-                else if (server2?.Validade < DateTime.Now)
+                else if (servidorSalvo?.Validade < DateTime.Now)
                 {
                     server = AtualizaServidorViaBroker(true, dominio);
                 }
-                else if (!string.IsNullOrEmpty(server2.Uri))
+                else if (!string.IsNullOrEmpty(servidorSalvo.Uri))
                 {
-                    server.Dominio = server2.Dominio;
-                    server.Password = server2.Password;
-                    server.Uri = server2.Uri;
-                    server.UserName = server2.UserName;
-                    server.Validade = server2.Validade;
+                    server.Dominio = servidorSalvo.Dominio;
+                    server.Password = servidorSalvo.Password;
+                    server.Uri = servidorSalvo.Uri;
+                    server.UserName = servidorSalvo.UserName;
+                    server.Validade = servidorSalvo.Validade;
                 }
                 else
                 {
@@ -105,7 +105,7 @@ namespace PCRCore.Servicos
                     server = AtualizaServidorViaBroker(true, dominio);
 
                     // Atualiza Servidor na lista server
-                    SalvaListaServidor(server, server2.FCMTopico);
+                    SalvaListaServidor(server, servidorSalvo.FCMTopico);
                 }
 
                 // Dado valido inválido
@@ -153,20 +153,20 @@ namespace PCRCore.Servicos
             {
                 List<ServidorEFCM> lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
-                ServidorEFCM server2 = new ServidorEFCM(servidor.Dominio, servidor.UserName, servidor.Password, servidor.Uri, servidor.Validade, FCMTopic);
+                ServidorEFCM servidorEFCM = new ServidorEFCM(servidor.Dominio, servidor.UserName, servidor.Password, servidor.Uri, servidor.Validade, FCMTopic);
 
                 if (lista is not null)
                 {
                     int index = lista.FindIndex(p => p.Dominio == servidor.Dominio);
                     if (index >= 0)
-                        lista[index] = server2;
+                        lista[index] = servidorEFCM;
                     else
-                        lista.Add(server2);
+                        lista.Add(servidorEFCM);
 
                     return SalvaTodaListaServidor(lista);
                 }
 
-                return SalvaTodaListaServidor(new List<ServidorEFCM>() { server2 });
+                return SalvaTodaListaServidor(new List<ServidorEFCM>() { servidorEFCM });
             }
 
             return false;
