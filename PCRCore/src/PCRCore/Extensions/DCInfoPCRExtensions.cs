@@ -1,5 +1,3 @@
-using PCRCore.BLL;
-using PCRCore.BLL.Settings;
 using PCRCore.DTO;
 using PCRInterfaceService.V2_16_0.DataContracts;
 
@@ -16,14 +14,12 @@ namespace PCRCore.Extensions
             if (dCInfoPCR != null)
             {
                 var pacienteDTO = dCInfoPCR?.Paciente?.ParaPacienteDTO();
-                var localDNTO = dCInfoPCR?.Local?.ParaLocalDTO();
+                var localDTO = dCInfoPCR?.Local?.ParaLocalDTO();
 
-                var informacaoPCRDTO = new InformacaoPCRDTO(pacienteDTO
-                                                            , localDNTO
+                return new InformacaoPCRDTO(pacienteDTO
+                                                            , localDTO
                                                             , dCInfoPCR?.Solicitante
                                                             , dCInfoPCR?.TelefoneCentral);
-
-                return informacaoPCRDTO;
             }
             else
                 return null;

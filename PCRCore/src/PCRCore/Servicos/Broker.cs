@@ -6,9 +6,7 @@ using PCRCore.DTO;
 using PCRCore.BLL.Settings;
 using CalriLin.Broker;
 using PCRCore.Facades;
-using static PCRCore.BLL.Settings.SettingsManager;
 using PCRCore.Exceptions;
-using static System.Net.WebRequestMethods;
 using PCRCore.Util;
 
 namespace PCRCore.Servicos
@@ -30,34 +28,31 @@ namespace PCRCore.Servicos
             get
             {
                 return new BrokerConnectorWCF(
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerServiceUri,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerServiceUserName,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerServicePassword,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerOpenTimeoutSeconds,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerCloseTimeoutSeconds,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerSendTimeoutSeconds,
-                    PCRCore.BLL.Settings.SettingsManager.Settings.BrokerReceiveTimeoutSeconds
+                    SettingsManager.Settings.BrokerServiceUri,
+                    SettingsManager.Settings.BrokerServiceUserName,
+                    SettingsManager.Settings.BrokerServicePassword,
+                    SettingsManager.Settings.BrokerOpenTimeoutSeconds,
+                    SettingsManager.Settings.BrokerCloseTimeoutSeconds,
+                    SettingsManager.Settings.BrokerSendTimeoutSeconds,
+                    SettingsManager.Settings.BrokerReceiveTimeoutSeconds
                     );
             }
         }
 
         public static void Carrega(Interfaces.IStorageProvider storage)
         {
-            PCRCore.Facades.FacadeStorageProvider.Carrega(storage);
+            FacadeStorageProvider.Carrega(storage);
         }
 
-        private static PCRCore.DTO.ServidorDTO RecuperaServidorSalvo()
+        private static ServidorDTO RecuperaServidorSalvo()
         {
             // Retornar
             return FacadeStorageProvider.Recuperar<ServidorDTO>();
         }
 
-        public static List<PCRCore.BLL.ServidorEFCM> RecuperaListaServidorSalvo()
+        public static List<ServidorEFCM> RecuperaListaServidorSalvo()
         {
-            List<PCRCore.BLL.ServidorEFCM> lista = new List<ServidorEFCM>();
-            lista = FacadeStorageProvider.Recuperar<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
-
-            return lista;
+            return FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
         }
 
         /// <summary>
@@ -65,7 +60,7 @@ namespace PCRCore.Servicos
         /// the answer. Otherwise, cache entries are matched by exact, case-sensitive Dominio, and a
         /// null stored list counts as no entry.
         /// </summary>
-        public static PCRCore.DTO.ServidorDTO RecuperaServidorDominio(string dominio, bool forceBroker)
+        public static ServidorDTO RecuperaServidorDominio(string dominio, bool forceBroker)
         {
             try
             {
@@ -82,29 +77,26 @@ namespace PCRCore.Servicos
 
                 ServidorDTO server = new ServidorDTO();
 
-                List<PCRCore.BLL.ServidorEFCM> lista = new List<ServidorEFCM>();
+                List<ServidorEFCM> lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
-                lista = FacadeStorageProvider.Recuperar<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
-
-                ServidorEFCM server2 = new ServidorEFCM();
-                server2 = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
+                ServidorEFCM servidorSalvo = lista?.Where(p => p.Dominio == dominio).FirstOrDefault();
 
                 // Server not found or expired
-                if (server2 == null)
+                if (servidorSalvo == null)
                 {
                     server = AtualizaServidorViaBroker(true, dominio);
                 }
-                else if (server2?.Validade < DateTime.Now)
+                else if (servidorSalvo?.Validade < DateTime.Now)
                 {
                     server = AtualizaServidorViaBroker(true, dominio);
                 }
-                else if (!string.IsNullOrEmpty(server2.Uri))
+                else if (!string.IsNullOrEmpty(servidorSalvo.Uri))
                 {
-                    server.Dominio = server2.Dominio;
-                    server.Password = server2.Password;
-                    server.Uri = server2.Uri;
-                    server.UserName = server2.UserName;
-                    server.Validade = server2.Validade;
+                    server.Dominio = servidorSalvo.Dominio;
+                    server.Password = servidorSalvo.Password;
+                    server.Uri = servidorSalvo.Uri;
+                    server.UserName = servidorSalvo.UserName;
+                    server.Validade = servidorSalvo.Validade;
                 }
                 else
                 {
@@ -113,7 +105,7 @@ namespace PCRCore.Servicos
                     server = AtualizaServidorViaBroker(true, dominio);
 
                     // Atualiza Servidor na lista server
-                    SalvaListaServidor(server, server2.FCMTopico);
+                    SalvaListaServidor(server, servidorSalvo.FCMTopico);
                 }
 
                 // Dado valido inválido
@@ -135,17 +127,17 @@ namespace PCRCore.Servicos
 
         public static bool DeleteTodaListaServidor()
         {
-            return FacadeStorageProvider.Remover<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
+            return FacadeStorageProvider.Remover<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
         }
 
         /// <summary>
         /// An empty list returns false without writing, so this cannot clear the cache. A null list
         /// throws.
         /// </summary>
-        public static bool SalvaTodaListaServidor(List<PCRCore.BLL.ServidorEFCM> lServidores)
+        public static bool SalvaTodaListaServidor(List<ServidorEFCM> lServidores)
         {
             if (lServidores.Count > 0)
-                return FacadeStorageProvider.Salvar<List<PCRCore.BLL.ServidorEFCM>>(lServidores, SettingsManager.Settings.KeyListaBroker);
+                return FacadeStorageProvider.Salvar<List<ServidorEFCM>>(lServidores, SettingsManager.Settings.KeyListaBroker);
             else
                 return false;
         }
@@ -159,24 +151,22 @@ namespace PCRCore.Servicos
 
             if (servidor?.Dominio is not null)
             {
-                List<PCRCore.BLL.ServidorEFCM> lista = null;
+                List<ServidorEFCM> lista = FacadeStorageProvider.Recuperar<List<ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
 
-                lista = FacadeStorageProvider.Recuperar<List<PCRCore.BLL.ServidorEFCM>>(SettingsManager.Settings.KeyListaBroker);
-
-                ServidorEFCM server2 = new ServidorEFCM(servidor.Dominio, servidor.UserName, servidor.Password, servidor.Uri, servidor.Validade, FCMTopic);
+                ServidorEFCM servidorEFCM = new ServidorEFCM(servidor.Dominio, servidor.UserName, servidor.Password, servidor.Uri, servidor.Validade, FCMTopic);
 
                 if (lista is not null)
                 {
                     int index = lista.FindIndex(p => p.Dominio == servidor.Dominio);
                     if (index >= 0)
-                        lista[index] = server2;
+                        lista[index] = servidorEFCM;
                     else
-                        lista.Add(server2);
+                        lista.Add(servidorEFCM);
 
                     return SalvaTodaListaServidor(lista);
                 }
 
-                return SalvaTodaListaServidor(new List<PCRCore.BLL.ServidorEFCM>() { server2 });
+                return SalvaTodaListaServidor(new List<ServidorEFCM>() { servidorEFCM });
             }
 
             return false;
@@ -201,15 +191,10 @@ namespace PCRCore.Servicos
                         throw new ServidorException(SettingsManager.Settings.ServidorException);
                     }
 
-                    string dom = servidor.Dominio;
-                    string user = servidor.Usuario;
-                    string password = servidor.Senha;
-                    string uri = servidor.Uri;
-
                     // Expiry is in local time. For example, a lookup at 10:00 with
                     // BrokerPrazoEmMinutos = 30 gives Validade 10:30. Callers compare it with
                     // DateTime.Now.
-                    return new ServidorDTO(dom, user, password, uri, DateTime.Now.AddMinutes(PCRCore.BLL.Settings.SettingsManager.Settings.BrokerPrazoEmMinutos));
+                    return new ServidorDTO(servidor.Dominio, servidor.Usuario, servidor.Senha, servidor.Uri, DateTime.Now.AddMinutes(SettingsManager.Settings.BrokerPrazoEmMinutos));
 
                 }
                 else
@@ -252,11 +237,8 @@ namespace PCRCore.Servicos
                 throw new ValidationException("Dados de servidor inválidos para o domínio: " + server?.Dominio);
             }
 
-            server.Dominio = server.Dominio;
-            server.UserName = server.UserName;
             if (!expirado)
-                server.Password = PCRCore.Util.Cryptography.DecryptString(server.Password, server.UserName);
-            server.Uri = server.Uri;
+                server.Password = Cryptography.DecryptString(server.Password, server.UserName);
 
             return server;
         }
@@ -274,7 +256,7 @@ namespace PCRCore.Servicos
                 //Decriptado nao esta salvo
                 if (!string.IsNullOrWhiteSpace(servidor?.Password))
                 {
-                    servidor.Password = PCRCore.Util.Cryptography.DecryptString(servidor.Password, servidor.UserName);
+                    servidor.Password = Cryptography.DecryptString(servidor.Password, servidor.UserName);
                 }
 
                 return servidor;
