@@ -74,7 +74,7 @@ namespace PCRDroid
             new PCRMauiApp.Platforms.Android.GlobalExceptionHandler().WireUpHandler();
             SetContentView(Resource.Layout.activity_main);
             Util.Navegacao.InstanciaAtualActivity = this;
-            Boolean temp = Intent.GetBooleanExtra(ConstantsAndroid.ACTION_SIM_TIMER, false);
+            Boolean atenderPeloAlarme = Intent.GetBooleanExtra(ConstantsAndroid.ACTION_SIM_TIMER, false);
             saveBundle = savedInstanceState;           
             StubUtilidades.SetCultureInfo();
             MediaPlayers.DesligaAlarmeAtendePCR();
@@ -103,7 +103,7 @@ namespace PCRDroid
                        
             // This flag comes from the accept action on the alarm notification; that path then
             // drops through to the normal start below.
-            if (temp) //alarme - toque no botão atender.
+            if (atenderPeloAlarme) //alarme - toque no botão atender.
             {
                 StubPushNotifications.origemActionSimAceitaPCR = false; //workaround para mostrar 1 tela ipcecionar elevador
                 presentMain.VerificaPCRVindoNotificacao(); //Aqui do Sim, para mostrar a tela de inspecionar o elevador
@@ -154,8 +154,8 @@ namespace PCRDroid
             // value.
             if (String.IsNullOrEmpty(StubUtilidades.RecuperaInstanceID()))
             {
-                var envResponse = await FirebaseInstallations.Instance.GetId();
-                string valor = envResponse.ToString();
+                var idInstalacao = await FirebaseInstallations.Instance.GetId();
+                string valor = idInstalacao.ToString();
                 // Ids over 20 characters lose the characters at index 7 and then at index 14 of
                 // the already shortened string, which is index 15 of the original; shorter ids are
                 // saved unchanged.
