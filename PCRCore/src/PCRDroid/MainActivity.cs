@@ -79,9 +79,8 @@ namespace PCRDroid
             StubUtilidades.SetCultureInfo();
             MediaPlayers.DesligaAlarmeAtendePCR();
             Fragments.EsvaziaPilhaDeFragments(this);
-            IRunUiThread udt = new UiThread(this);
             presentMain = new PCRCore.Presenters.PresenterMain(this,
-                udt,
+                new UiThread(this),
                 new StorageProviderImpl(),
                 new EquipamentoIdImpl(),
                 new NetworkConnectionImpl(),
@@ -123,7 +122,7 @@ namespace PCRDroid
                     StartForeground(savedInstanceState);
                     // The server check runs on a worker thread so it does not block OnCreate; its
                     // result arrives through the presenter callbacks.
-                    var tasks = Task.Factory.StartNew(ExecuteConferenciaServidores);
+                    Task.Factory.StartNew(ExecuteConferenciaServidores);
                     StubStorageProvider.Carrega();
                     StubPushNotifications.ServicoDisponivel(this);
                     if (presentMain.ExistePCREmAtendimento())

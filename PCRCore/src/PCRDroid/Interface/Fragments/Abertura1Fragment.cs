@@ -24,8 +24,7 @@ namespace PCRDroid.Interface.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.fragment_abertura_1, container, false);
-            return view;
+            return inflater.Inflate(Resource.Layout.fragment_abertura_1, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
