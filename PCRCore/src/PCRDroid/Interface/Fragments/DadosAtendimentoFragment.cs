@@ -20,6 +20,7 @@ using PCRCore.Enumeradores;
 using PCRCore.Presenters;
 using PCRCore.Util;
 using PCRCore.Views;
+using PCRDroid.Enumeradores;
 using PCRDroid.Interface.Activitys;
 using PCRDroid.Services;
 using PCRDroid.Util;
@@ -306,7 +307,7 @@ namespace PCRDroid.Interface.Fragments {
 
             Log.Info("PCR", "Entrou em PCR Exception ");
             // Envia notificação visual do close do menu
-            Ferramentas.EnviaBroadcast(3);
+            Ferramentas.EnviaBroadcast((int)EnumBroadcasts.PCRException);
         }
 
         public void OnServidorException(string msg) {

@@ -7,6 +7,7 @@ using PCRCore.BLL.Settings;
 using PCRCore.Presenters;
 using PCRCore.Util.Contantes;
 using PCRCore.Views;
+using PCRDroid.Enumeradores;
 using PCRDroid.Implementacoes.Task;
 using PCRDroid.Util;
 using System;
@@ -85,7 +86,7 @@ namespace PCRDroid.Interface.Fragments {
             Util.Teclado.EsconderTeclado(this.Activity);
             Dialogs.AlertaSimples(this.Activity, "Registro efetuado com sucesso!");
             Util.Fragments.ResolveChamadaFragment(this.Activity, Resource.Id.container_fragment, new PrincipalFragment(), Resource.String.principalFragment, PrincipalFragment.TAG);
-            Ferramentas.EnviaBroadcast(1);
+            Ferramentas.EnviaBroadcast((int)EnumBroadcasts.ForegroundUp);
         }
 
         public void MostrarErroCadastro(string mensagem) {
