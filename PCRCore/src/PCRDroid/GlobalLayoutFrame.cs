@@ -1,12 +1,3 @@
-using System;
-using Android.Content;
-using Android.Gms.Common.Apis;
-using Android.Gms.Location;
-using Android.Runtime;
-using Java.Lang;
-using PCRDroid.Stubs;
-using PCRDroid.Util;
-
 namespace PCRDroid
 {
     /// <summary>

@@ -1,12 +1,7 @@
-using System.Diagnostics;
 using Android.App;
 using Android.Content;
-using Android.OS;
-using Android.Runtime;
 using Android.Util;
-using Android.Widget;
 using Firebase.Iid;
-using Firebase.Messaging;
 using PCRDroid.Stubs;
 
 namespace PCRDroid

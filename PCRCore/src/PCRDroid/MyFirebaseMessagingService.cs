@@ -1,22 +1,11 @@
-using System;
 using Android.App;
 using Android.Content;
-using Android.Media;
-using Android.OS;
-using Android.Runtime;
 using Android.Util;
-using Android.Widget;
-using Firebase.Iid;
 using Firebase.Messaging;
-using Android.Gms.Extensions;
-using Java.IO;
-using Javax.Xml.Parsers;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Util;
 using PCRDroid.Implementacoes.GPS;
 using PCRDroid.Stubs;
-using PCRDroid.Util;
-using Application = Android.App.Application;
 
 namespace PCRDroid
 {

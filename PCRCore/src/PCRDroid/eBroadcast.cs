@@ -1,7 +1,3 @@
-using Android.Content;
-using AndroidX.Core.App;
-using PCRDroid.Enumeradores;
-
 namespace PCRDroid
 {
     /// <summary>

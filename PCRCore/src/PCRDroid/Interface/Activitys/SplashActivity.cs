@@ -1,11 +1,7 @@
 using Android.App;
 using Android.Content.PM;
-using System;
 using Microsoft.AppCenter.Crashes;
-using PCRCore.Presenters;
 using PCRDroid.Util;
-using PCRCore.Views;
-using PCRDroid.Implementacoes.Task;
 
 namespace PCRDroid.Interface.Activitys {
     /// <summary>

@@ -1,10 +1,6 @@
-using System;
-using Android.App;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using PCRDroid.Util;
 using LanlaRo.Platforms.Android.Analitycs;
 using PCRDroid.Implementacoes.GPS;
 

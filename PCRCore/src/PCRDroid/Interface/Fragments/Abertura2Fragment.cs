@@ -1,7 +1,4 @@
-using System;
-using Android.App;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using PCRCore.Presenters;

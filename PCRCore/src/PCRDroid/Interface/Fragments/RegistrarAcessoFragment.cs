@@ -1,16 +1,13 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using Microsoft.Maui.Networking;
 using PCRCore.BLL.Settings;
 using PCRCore.Presenters;
-using PCRCore.Util.Contantes;
 using PCRCore.Views;
 using PCRDroid.Enumeradores;
 using PCRDroid.Implementacoes.Task;
 using PCRDroid.Util;
-using System;
 using LanlaRo.Platforms.Android.Analitycs;
 using static PCRCore.Views.IContractRegistrarView;
 

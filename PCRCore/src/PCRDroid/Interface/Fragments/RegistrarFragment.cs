@@ -1,9 +1,6 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using PCRDroid.Util;
-using System;
-using Android.App;
 using LanlaRo.Platforms.Android.Analitycs;
 
 namespace PCRDroid.Interface.Fragments {

@@ -2,9 +2,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using PCRCore.DTO;
-using System;
-using System.Collections.Generic;
-using System.Linq;
 
 
 namespace PCRDroid.Interface.Fragments.Adapters {
