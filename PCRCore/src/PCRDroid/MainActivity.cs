@@ -66,7 +66,7 @@ namespace PCRDroid
             AppCenter.Start("YOUR_APPCENTER_SECRET", typeof(Microsoft.AppCenter.Analytics.Analytics), typeof(Crashes));
             new PCRMauiApp.Platforms.Android.GlobalExceptionHandler().WireUpHandler();
             SetContentView(Resource.Layout.activity_main);
-            Util.Navegacao.InstanciaAtualActivity = this;
+            Navegacao.InstanciaAtualActivity = this;
             Boolean atenderPeloAlarme = Intent.GetBooleanExtra(ConstantsAndroid.ACTION_SIM_TIMER, false);
             saveBundle = savedInstanceState;           
             StubUtilidades.SetCultureInfo();
@@ -87,7 +87,7 @@ namespace PCRDroid
             // GPS, the service and the bottom bar stay off until a later launch.
             if (!presentMain.VerificarMostrouWalktrue())
             {
-                PCRDroid.Util.Fragments.EmpilharFragment(this, Resource.Id.frame, new Abertura1Fragment(), Resource.Id.fragment_layout_fundo, "Abertura1Fragment", null);
+                Fragments.EmpilharFragment(this, Resource.Id.frame, new Abertura1Fragment(), Resource.Id.fragment_layout_fundo, "Abertura1Fragment", null);
                 return;
             }
             StubGPS.Carrega(this);
@@ -102,7 +102,7 @@ namespace PCRDroid
             }
             else if (StubPushNotifications.estouEmPCRNotificacao) //dentro da notificacao depois do novo. Eu estava em outra tela e a nova solicitação chegou, acionei o alarme 
             {
-                PCRDroid.Util.Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new PrincipalFragment(), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "OnCreate");
+                Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new PrincipalFragment(), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "OnCreate");
                 StubPushNotifications.estouEmPCRNotificacao = false;
                 presentMain.VerificaPCRVindoNotificaoAsync();
                 return;
@@ -124,13 +124,13 @@ namespace PCRDroid
                     }
                     else
                     {
-                        PCRDroid.Util.Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new PrincipalFragment(), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "OnCreate");
+                        Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new PrincipalFragment(), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "OnCreate");
                     }
                 }
                 else
                 {
                     
-                    PCRDroid.Util.Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new RegistrarFragment(), Resource.Id.fragment_layout_registrar, "RegistrarFragment", "OnCreate");
+                    Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new RegistrarFragment(), Resource.Id.fragment_layout_registrar, "RegistrarFragment", "OnCreate");
                 }
                 CarregaLayoutExcecoes();
                 // Each global layout pass resets the GPS bar with status false, so a GPS warning
@@ -215,14 +215,14 @@ namespace PCRDroid
         public void NavegarParaTelaAtendimento()
         {
             StubPushNotifications.estouEmPCRNotificacao = false;
-            PCRDroid.Util.Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new DadosAtendimentoFragment(), Resource.Id.fragment_layout_atendimento, "DadosAtendimentoFragment", "NavegarParaTelaAtendimento");
+            Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new DadosAtendimentoFragment(), Resource.Id.fragment_layout_atendimento, "DadosAtendimentoFragment", "NavegarParaTelaAtendimento");
         }
         private void InicializaReceiver()
         {
             if (receiver == null)
             {
                 receiver = new MainActivityReceiver(this);
-                IntentFilter filter = new IntentFilter(Util.Ferramentas.Atualizacao);
+                IntentFilter filter = new IntentFilter(Ferramentas.Atualizacao);
                 // Priority only affects ordered system broadcasts; LocalBroadcastManager delivers
                 // within this process.
                 filter.Priority = 1000;
@@ -269,7 +269,7 @@ namespace PCRDroid
                     }
                     else
                     {
-                        Android.Widget.Toast.MakeText(this, "Aperta em voltar novamente para fechar o aplicativo.", ToastLength.Short).Show();
+                        Toast.MakeText(this, "Aperta em voltar novamente para fechar o aplicativo.", ToastLength.Short).Show();
                     }
                     segundoClickVoltar = true;
                     new Handler().PostDelayed(() =>
@@ -307,7 +307,7 @@ namespace PCRDroid
 
         public async Task<bool> DesejaAtenderPCRDialogo(int tempoExpiraDialogo)
         {
-            bool aceitou = await PCRDroid.Util.Dialogs.AlertaSimNaoComTempoExpiracao(this, "True PCR", GetString(Resource.String.Deseja_Atender_pcr), "Sim", "Não", tempoExpiraDialogo, "DesejaAtenderPCRDialogo");
+            bool aceitou = await Dialogs.AlertaSimNaoComTempoExpiracao(this, "True PCR", GetString(Resource.String.Deseja_Atender_pcr), "Sim", "Não", tempoExpiraDialogo, "DesejaAtenderPCRDialogo");
             MediaPlayers.DesligaAlarmeAtendePCR();
             // The answer is already known here; wrapping it again in a completed task changes
             // nothing.
@@ -368,7 +368,7 @@ namespace PCRDroid
         {
             Dialogs.AlertaSimples(this, GetString(Resource.String.diagnostico_conclusivo), msg, GetString(Resource.String.ok), null, "OnCredencialException");
             bool temElevador = presentMain.ConsultaStatusStorageDispositivo();
-            PCRDroid.Util.Navegacao.ResolverTelaInicio(this, temElevador);
+            Navegacao.ResolverTelaInicio(this, temElevador);
         }
         public void OnPermissaoException(string msg)
         {
@@ -407,7 +407,7 @@ namespace PCRDroid
             try
             {
                 Dialogs.AlertaSimples(this, "PCR Encerrada", "Obrigado pela sua colaboração", GetString(Resource.String.ok), null, "OnPCRException");
-                PCRDroid.Util.Navegacao.VoltarParaTelaPrincipal(this);
+                Navegacao.VoltarParaTelaPrincipal(this);
             }
             catch (Exception ex)
             {
@@ -421,7 +421,7 @@ namespace PCRDroid
         /// </summary>
         public void OnServidorException(string msg)
         {
-            if (Microsoft.Maui.Networking.Connectivity.NetworkAccess != NetworkAccess.Internet)
+            if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
                 SnackBarException(EnumSnackBar.Internet, true, "Sem Conexão!");
                 return;
@@ -477,7 +477,7 @@ namespace PCRDroid
         {
             if (!presentMain.VerificarMostrouWalktrue())
             {
-                PCRDroid.Util.Fragments.EmpilharFragment(this, Resource.Id.frame, new Abertura1Fragment(), Resource.Id.fragment_layout_fundo, "Abertura1Fragment", null);
+                Fragments.EmpilharFragment(this, Resource.Id.frame, new Abertura1Fragment(), Resource.Id.fragment_layout_fundo, "Abertura1Fragment", null);
                 return;
             } 
             if (!StubPushNotifications.estouEmPCRNotificacao)
@@ -491,12 +491,12 @@ namespace PCRDroid
                     }
                     else
                     {
-                        PCRDroid.Util.Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new PrincipalFragment(), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "isDeviceRegistred");
+                        Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new PrincipalFragment(), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "isDeviceRegistred");
                     }
                 }
                 else
                 {
-                    PCRDroid.Util.Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new RegistrarFragment(), Resource.Id.fragment_layout_registrar, "RegistrarFragment", "isDeviceRegistred");
+                    Fragments.ResolveChamadaFragment(this, Resource.Id.frame, new RegistrarFragment(), Resource.Id.fragment_layout_registrar, "RegistrarFragment", "isDeviceRegistred");
                     
                 }
             }
@@ -568,7 +568,7 @@ namespace PCRDroid
             if (!Fragments.FragmentEstaNoTopo(this, "DadosAtendimentoFragment")) //Só dou mensagem se estiver no PrincipalFragment, 
                                                                                     //Se estiver no dadosatendimento, não tem mensagem, aí ele vai voltar pro principal fragment e irá carregar os dados do servidor 
             {
-                PCRDroid.Util.Dialogs.AlertaSimples(this, msg, "PCRNegadaPeloUsuario");
+                Dialogs.AlertaSimples(this, msg, "PCRNegadaPeloUsuario");
             }
         }
         private void GPSServico_SituacaoGPS(object sender, SituacaoGPSEventArgs e)
@@ -668,7 +668,7 @@ namespace PCRDroid
                     case EnumBroadcasts.ReiniciaFluxo:
                         if (ma != null)
                         {
-                            PCRDroid.Util.Fragments.ResolveChamadaFragment(ma, Resource.Id.frame, new RegistrarFragment(), Resource.Id.fragment_layout_registrar, "RegistrarFragment", "OnReceive");
+                            Fragments.ResolveChamadaFragment(ma, Resource.Id.frame, new RegistrarFragment(), Resource.Id.fragment_layout_registrar, "RegistrarFragment", "OnReceive");
                         }
                         break;
                     case EnumBroadcasts.PCRException:
@@ -676,7 +676,7 @@ namespace PCRDroid
                         if (!Ferramentas.AppIsMinimized(context))
                         {
                             Android.Util.Log.Info("PCR", "Broadcast MainActivity após finalizar PCR");
-                            PCRDroid.Util.Fragments.ResolveChamadaFragment(ma, Resource.Id.frame, new PrincipalFragment(true), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "OnReceive");
+                            Fragments.ResolveChamadaFragment(ma, Resource.Id.frame, new PrincipalFragment(true), Resource.Id.fragment_layout_fundo, "PrincipalFragment", "OnReceive");
 
                         }
                         break;
