@@ -82,11 +82,11 @@ namespace PCRDroid.Interface.Fragments {
         public override void OnStart() {
             base.OnStart();
             var equipId = new Implementacoes.Storage.EquipamentoIdImpl();
-            var storageKeys = new PCRDroid.Implementacoes.Storage.StorageProviderImpl();
+            var storageProvider = new PCRDroid.Implementacoes.Storage.StorageProviderImpl();
             var uiThread = new Implementacoes.Task.UiThread(this.Activity);
             // The presenter is rebuilt on every OnStart, so button handlers that run before the
             // first OnStart would find it null.
-            presenterAtendimento = new PresenterAtendimento(this, uiThread, equipId, storageKeys);
+            presenterAtendimento = new PresenterAtendimento(this, uiThread, equipId, storageProvider);
         }
 
         /// <summary>

@@ -112,8 +112,8 @@ namespace PCRDroid.Interface.Fragments {
             btnComoUsar = view.FindViewById<Button>(Resource.Id.btnComoUsar);
             btnComoUsar.Click += BtnComoUsar_Click;
 
-            var storageKeys = new PCRDroid.Implementacoes.Storage.StorageProviderImpl(); 
-            userActions = new PresenterPrincipal(this, new Implementacoes.Storage.EquipamentoIdImpl(), storageKeys, new UiThread(this.Activity));
+            var storageProvider = new PCRDroid.Implementacoes.Storage.StorageProviderImpl(); 
+            userActions = new PresenterPrincipal(this, new Implementacoes.Storage.EquipamentoIdImpl(), storageProvider, new UiThread(this.Activity));
             // The checkbox is read from stored state, not from the layout default.
             chkAtivaNotificao.Checked = userActions.GetAtivaDesativaNotificacao();
 
