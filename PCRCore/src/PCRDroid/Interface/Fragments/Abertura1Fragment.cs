@@ -1,10 +1,6 @@
-using System;
-using Android.App;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using PCRDroid.Util;
 using LanlaRo.Platforms.Android.Analitycs;
 using PCRDroid.Implementacoes.GPS;
 
@@ -24,8 +20,7 @@ namespace PCRDroid.Interface.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.fragment_abertura_1, container, false);
-            return view;
+            return inflater.Inflate(Resource.Layout.fragment_abertura_1, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

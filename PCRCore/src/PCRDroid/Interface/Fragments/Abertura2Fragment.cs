@@ -1,7 +1,4 @@
-using System;
-using Android.App;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using PCRCore.Presenters;
@@ -27,8 +24,7 @@ namespace PCRDroid.Interface.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.fragment_abertura_2, container, false);
-            return view;
+            return inflater.Inflate(Resource.Layout.fragment_abertura_2, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

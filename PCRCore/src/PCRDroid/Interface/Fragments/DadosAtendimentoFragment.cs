@@ -1,29 +1,19 @@
-using System;
 using Android.App;
 using Android.Content;
-using Android.Content.PM;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
-using Android.Net;
 using Android.OS;
-using Android.Provider;
-using Android.Telephony;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
-using AndroidX.RecyclerView.Widget;
-using PCRCore.BLL.Settings;
-using PCRCore.DTO;
 using PCRCore.Enumeradores;
 using PCRCore.Presenters;
-using PCRCore.Util;
 using PCRCore.Views;
-using PCRDroid.Interface.Activitys;
+using PCRDroid.Enumeradores;
 using PCRDroid.Services;
 using PCRDroid.Util;
-using System.Threading.Tasks;
 using LanlaRo.Platforms.Android.Analitycs;
 using static PCRCore.Views.IContractAtendimentoView;
 
@@ -92,11 +82,11 @@ namespace PCRDroid.Interface.Fragments {
         public override void OnStart() {
             base.OnStart();
             var equipId = new Implementacoes.Storage.EquipamentoIdImpl();
-            var storageKeys = new PCRDroid.Implementacoes.Storage.StorageProviderImpl();
+            var storageProvider = new PCRDroid.Implementacoes.Storage.StorageProviderImpl();
             var uiThread = new Implementacoes.Task.UiThread(this.Activity);
             // The presenter is rebuilt on every OnStart, so button handlers that run before the
             // first OnStart would find it null.
-            presenterAtendimento = new PresenterAtendimento(this, uiThread, equipId, storageKeys);
+            presenterAtendimento = new PresenterAtendimento(this, uiThread, equipId, storageProvider);
         }
 
         /// <summary>
@@ -306,7 +296,7 @@ namespace PCRDroid.Interface.Fragments {
 
             Log.Info("PCR", "Entrou em PCR Exception ");
             // Envia notificação visual do close do menu
-            Ferramentas.EnviaBroadcast(3);
+            Ferramentas.EnviaBroadcast((int)EnumBroadcasts.PCRException);
         }
 
         public void OnServidorException(string msg) {

@@ -1,29 +1,15 @@
 using Android.App;
-using Android.Content.PM;
-using Android.Nfc;
 using Android.OS;
-using Android.Provider;
-using Android.Telephony;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.App;
 using AndroidX.RecyclerView.Widget;
-using Firebase.Installations;
-using Microsoft.AppCenter.Crashes;
-using Microsoft.Maui.Networking;
-using PCRCore.BLL.Settings;
 using PCRCore.DTO;
 using PCRCore.Presenters;
-using PCRCore.Util.Contantes;
 using PCRCore.Views;
 using PCRDroid.Implementacoes.Task;
-using PCRDroid.Interface.Activitys;
 using PCRDroid.Interface.Fragments.Adapters;
 using PCRDroid.Stubs;
 using PCRDroid.Util;
-using System;
-using System.Collections.Generic;
-using System.Threading.Tasks;
 using LanlaRo.Platforms.Android.Analitycs;
 using static PCRCore.Views.IContractPrincipalView;
 
@@ -126,8 +112,8 @@ namespace PCRDroid.Interface.Fragments {
             btnComoUsar = view.FindViewById<Button>(Resource.Id.btnComoUsar);
             btnComoUsar.Click += BtnComoUsar_Click;
 
-            var storageKeys = new PCRDroid.Implementacoes.Storage.StorageProviderImpl(); 
-            userActions = new PresenterPrincipal(this, new Implementacoes.Storage.EquipamentoIdImpl(), storageKeys, new UiThread(this.Activity));
+            var storageProvider = new PCRDroid.Implementacoes.Storage.StorageProviderImpl(); 
+            userActions = new PresenterPrincipal(this, new Implementacoes.Storage.EquipamentoIdImpl(), storageProvider, new UiThread(this.Activity));
             // The checkbox is read from stored state, not from the layout default.
             chkAtivaNotificao.Checked = userActions.GetAtivaDesativaNotificacao();
 

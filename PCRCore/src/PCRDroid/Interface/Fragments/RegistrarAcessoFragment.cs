@@ -1,15 +1,13 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.Widget;
 using Microsoft.Maui.Networking;
 using PCRCore.BLL.Settings;
 using PCRCore.Presenters;
-using PCRCore.Util.Contantes;
 using PCRCore.Views;
+using PCRDroid.Enumeradores;
 using PCRDroid.Implementacoes.Task;
 using PCRDroid.Util;
-using System;
 using LanlaRo.Platforms.Android.Analitycs;
 using static PCRCore.Views.IContractRegistrarView;
 
@@ -85,7 +83,7 @@ namespace PCRDroid.Interface.Fragments {
             Util.Teclado.EsconderTeclado(this.Activity);
             Dialogs.AlertaSimples(this.Activity, "Registro efetuado com sucesso!");
             Util.Fragments.ResolveChamadaFragment(this.Activity, Resource.Id.container_fragment, new PrincipalFragment(), Resource.String.principalFragment, PrincipalFragment.TAG);
-            Ferramentas.EnviaBroadcast(1);
+            Ferramentas.EnviaBroadcast((int)EnumBroadcasts.ForegroundUp);
         }
 
         public void MostrarErroCadastro(string mensagem) {
