@@ -18,13 +18,13 @@ namespace PCRDroid.Util
         {
             // The stack is emptied first so the main screen ends up as its only entry.
             Fragments.EsvaziaPilhaDeFragments((AndroidX.AppCompat.App.AppCompatActivity)InstanciaAtualActivity);
-            Fragments.EmpilharFragment((AndroidX.AppCompat.App.AppCompatActivity)InstanciaAtualActivity, 2131231001, new PrincipalFragment(), 2131755010, "PrincipalFragment");
+            Fragments.EmpilharFragment((AndroidX.AppCompat.App.AppCompatActivity)InstanciaAtualActivity, Resource.Id.frame, new PrincipalFragment(), Resource.String.principalFragment, "PrincipalFragment");
         }
 
         public static void VoltarParaTelaRegistrar(Activity activity)
         {
             Fragments.EsvaziaPilhaDeFragments((AndroidX.AppCompat.App.AppCompatActivity)InstanciaAtualActivity);
-            Fragments.EmpilharFragment((AndroidX.AppCompat.App.AppCompatActivity)InstanciaAtualActivity, 2131231001, new RegistrarFragment(), 2131755012, "RegistrarFragment");
+            Fragments.EmpilharFragment((AndroidX.AppCompat.App.AppCompatActivity)InstanciaAtualActivity, Resource.Id.frame, new RegistrarFragment(), Resource.String.registrarFragment, "RegistrarFragment");
         }
 
         public static void ResolverTelaInicio(Activity activity, bool existeCadastro)
