@@ -53,7 +53,7 @@ namespace PCRDroid.Services
                     Intent serviceIntent = new Intent(context, typeof(PCRService));
                     // This starts PCRService before the version check, which then starts it again;
                     // both starts carry the start action.
-                    serviceIntent.SetAction("com.garrozo.pcr.action.START_SERVICE");
+                    serviceIntent.SetAction(ConstantsAndroid.ACTION_START_SERVICE);
                     context.StartService(serviceIntent);
 
                     // Verificando versão do Android e iniciando o serviço adequadamente

@@ -62,7 +62,7 @@ namespace PCRDroid.Services
                 if (ConsultaStatusStorageDispositivo())
                 {
                     Android.Content.Intent intentStart = new Android.Content.Intent(this, typeof(PCRService));
-                    intentStart.SetAction("com.garrozo.pcr.action.START_SERVICE");
+                    intentStart.SetAction(ConstantsAndroid.ACTION_START_SERVICE);
 
                     if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                     {

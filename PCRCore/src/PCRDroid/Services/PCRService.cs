@@ -151,29 +151,29 @@ namespace PCRDroid.Services
         {
             try
             {
-                switch (intent?.Action ?? "com.garrozo.pcr.action.START_SERVICE")
+                switch (intent?.Action ?? ConstantsAndroid.ACTION_START_SERVICE)
                 {
-                    case "com.garrozo.pcr.action.START_SERVICE":
+                    case ConstantsAndroid.ACTION_START_SERVICE:
                         HandleStartService();
                         break;
 
-                    case "com.garrozo.pcr.action.ACTION_NAO_SERVICE":
+                    case ConstantsAndroid.ACTION_NAO_SERVICE:
                         HandleNaoService();
                         break;
 
-                    case "com.garrozo.pcr.action.ACTION_SIM_TIMER":
+                    case ConstantsAndroid.ACTION_SIM_TIMER:
                         HandleSimTimer();
                         break;
 
-                    case "com.garrozo.pcr.action.A_CAMINHO":
+                    case ConstantsAndroid.ACTION_A_CAMINHO:
                         HandleACaminho();
                         break;
 
-                    case "com.garrozo.pcr.action.ESTOU_NO_LOCAL":
+                    case ConstantsAndroid.ACTION_ESTOU_NO_LOCAL:
                         HandleEstouNoLocal();
                         break;
 
-                    case "com.garrozo.pcr.action.FINALIZADO":
+                    case ConstantsAndroid.ACTION_FINALIZADO:
                         HandleFinalizado();
                         break;
                 }
@@ -275,13 +275,13 @@ namespace PCRDroid.Services
             }
 
             AndroidNotification notification = BuildNotification(titulo, subTitulo, foregroundGPS);
-            StartForeground(1111201900, notification);
+            StartForeground(ConstantsAndroid.SERVICE_RUNNING_NOTIFICATION_ID, notification);
             Android.Util.Log.Info(TAG, "Registro de notificação em primeiro plano iniciado");
         }
 
         void CreateNotificationChannel(NotificationManager notificationManager)
         {
-            NotificationChannel channel = new NotificationChannel("channel-id-PCR-11-11-2019", "PCR TRUE", NotificationImportance.High);
+            NotificationChannel channel = new NotificationChannel(ConstantsAndroid.CHANNEL_ID, ConstantsAndroid.CHANNELNAME, NotificationImportance.High);
 
             notificationManager.CreateNotificationChannel(channel);
         }
@@ -289,7 +289,7 @@ namespace PCRDroid.Services
         AndroidNotification BuildNotification(string titulo, string subTitulo, bool foregroundGPS)
         {
             var builder = Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O ?
-                new AndroidNotification.Builder(this, "channel-id-PCR-11-11-2019") : new AndroidNotification.Builder(this);
+                new AndroidNotification.Builder(this, ConstantsAndroid.CHANNEL_ID) : new AndroidNotification.Builder(this);
 
             return builder
                         .SetContentTitle(titulo)
@@ -312,10 +312,10 @@ namespace PCRDroid.Services
                 {
                     NotificationManager notificationManager = (NotificationManager)this.GetSystemService(Context.NotificationService);
 
-                    NotificationChannel channel = new NotificationChannel("channel-id-PCR-11-11-2019", "PCR TRUE", NotificationImportance.High);
+                    NotificationChannel channel = new NotificationChannel(ConstantsAndroid.CHANNEL_ID, ConstantsAndroid.CHANNELNAME, NotificationImportance.High);
                     notificationManager.CreateNotificationChannel(channel);
 
-                    notificationBuilder = new AndroidX.Core.App.NotificationCompat.Builder(this, "channel-id-PCR-11-11-2019");
+                    notificationBuilder = new AndroidX.Core.App.NotificationCompat.Builder(this, ConstantsAndroid.CHANNEL_ID);
                 }
                 else
                 {
@@ -334,7 +334,7 @@ namespace PCRDroid.Services
                     .SetWhen(0)
                     .Build();
 
-                StartForeground(1111201900, notification);
+                StartForeground(ConstantsAndroid.SERVICE_RUNNING_NOTIFICATION_ID, notification);
 
                 Android.Util.Log.Info(TAG, "Inicio notificação Inicioa Foreground Aceita PCR");
             }
@@ -346,9 +346,9 @@ namespace PCRDroid.Services
         PendingIntent BuildIntentToShowMainActivity()
         {
             var notificationIntent = new Intent(this, typeof(MainActivity));
-            notificationIntent.SetAction("com.garrozo.pcr.action.MAIN_ACTIVITY");
+            notificationIntent.SetAction(ConstantsAndroid.ACTION_MAIN_ACTIVITY);
             notificationIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
-            notificationIntent.PutExtra("com.garrozo.pcr-11-11-2019", true);
+            notificationIntent.PutExtra(ConstantsAndroid.SERVICE_STARTED_KEY, true);
 
             var pendingIntent = PendingIntent.GetActivity(this, 0, notificationIntent,
                 Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.S ?
@@ -369,7 +369,7 @@ namespace PCRDroid.Services
         {
             var notificationIntent = new Intent(this, typeof(MainActivity));
             notificationIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
-            notificationIntent.PutExtra("com.garrozo.pcr.action.ACTION_SIM_TIMER", true);
+            notificationIntent.PutExtra(ConstantsAndroid.ACTION_SIM_TIMER, true);
 
 
             var pendingIntent = PendingIntent.GetActivity(this, 0, notificationIntent,
@@ -382,7 +382,7 @@ namespace PCRDroid.Services
         AndroidX.Core.App.NotificationCompat.Action BuildNaoAction()
         {
             var notificationIntent = new Intent(this, this.GetType());
-            notificationIntent.SetAction("com.garrozo.pcr.action.ACTION_NAO_SERVICE");
+            notificationIntent.SetAction(ConstantsAndroid.ACTION_NAO_SERVICE);
 
             var pendingIntent = PendingIntent.GetService(this, 0, notificationIntent,
                 Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.S ?
