@@ -51,7 +51,7 @@ namespace PCRDroid.Services
                             StubPushNotifications.ResetNovaPushTipoDesativa();
                         }
 
-                        handler.PostDelayed(runnable, 5000);
+                        handler.PostDelayed(runnable, ConstantsAndroid.DELAY_BETWEEN_LOG_MESSAGES);
                         Android.Util.Log.Info(TAG, "Action finalizada: Aguardando próxima execução.");
                     }
                     catch(Exception ex)
@@ -60,7 +60,7 @@ namespace PCRDroid.Services
                         Crashes.TrackError(ex);
                         StubPushNotifications.ResetNovaPushTipoPCR();
                         StubPushNotifications.ResetNovaPushTipoDesativa();
-                        handler.PostDelayed(runnable, 5000);
+                        handler.PostDelayed(runnable, ConstantsAndroid.DELAY_BETWEEN_LOG_MESSAGES);
                     }
                 });
 
