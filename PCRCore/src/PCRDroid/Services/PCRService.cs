@@ -7,6 +7,7 @@ using Android.OS;
 using Android.Util;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Facades;
+using PCRDroid.Enumeradores;
 using PCRDroid.Implementacoes.MediaPlayers;
 using PCRDroid.Stubs;
 using PCRDroid.Util;
@@ -123,7 +124,7 @@ namespace PCRDroid.Services
             if (!VerificaDipositivoExiste())
             {
                 base.StopForeground(true);
-                Ferramentas.EnviaBroadcast(2);
+                Ferramentas.EnviaBroadcast((int)EnumBroadcasts.ReiniciaFluxo);
             }
         }
 
