@@ -351,19 +351,17 @@ namespace PCRDroid.Services
             notificationIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
             notificationIntent.PutExtra(ConstantsAndroid.SERVICE_STARTED_KEY, true);
 
-            var pendingIntent = PendingIntent.GetActivity(this, 0, notificationIntent,
+            return PendingIntent.GetActivity(this, 0, notificationIntent,
                 Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.S ?
                 PendingIntentFlags.Mutable | PendingIntentFlags.OneShot : PendingIntentFlags.OneShot);
-            return pendingIntent;
         }
 
         PendingIntent BuildIntentToGPSConfig()
         {
             var notificationIntent = new Intent(Android.Provider.Settings.ActionLocationSourceSettings);
-            var pendingIntent = PendingIntent.GetActivity(this, 0, notificationIntent,
+            return PendingIntent.GetActivity(this, 0, notificationIntent,
                 Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.S ?
                 PendingIntentFlags.Mutable | PendingIntentFlags.OneShot : PendingIntentFlags.OneShot);
-            return pendingIntent;
         }
 
         AndroidX.Core.App.NotificationCompat.Action BuildSimAction()

@@ -70,8 +70,6 @@ namespace PCRDroid.Stubs
         {
             Android.Util.Log.Debug("PCR", $"Dados Notificacao Desativa");
 
-            var data = FacadePushNotifications.DadosNotificacaoDesativa;
-
             return FacadePushNotifications.DadosNotificacaoDesativa;
         }
 

@@ -19,8 +19,7 @@ namespace PCRDroid.Util
         private static FragmentTransaction GeraTransaction(AppCompatActivity activity)
         {
             FragmentManager fm = activity.FragmentManager;
-            FragmentTransaction FT = fm.BeginTransaction();
-            return FT;
+            return fm.BeginTransaction();
         }
 
         /// <summary>
@@ -204,9 +203,7 @@ namespace PCRDroid.Util
 
         internal static bool FragmentEstaNoTopo(Activity activity, string tag)
         {
-            string t = FragmentTopoTag(activity);
-
-            return t == tag;
+            return FragmentTopoTag(activity) == tag;
         }
 
         internal static string FragmentTopoTag(Activity activity)
