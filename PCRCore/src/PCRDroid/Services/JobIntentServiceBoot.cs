@@ -15,11 +15,11 @@ namespace PCRDroid.Services
     [Service(Exported =true, Name = "com.garrozo.pcr.JobIntentServiceBoot", Permission = "android.permission.BIND_JOB_SERVICE")]
     internal class JobIntentServiceBoot : JobIntentService
     {
-        static Context c;
+        static Context contexto;
 
         public static void EnqueueWork(Context context, Intent work)
         {
-            c = context;
+            contexto = context;
 
             // Pragmatically specify the intent to be triggered.
             Java.Lang.Class jobServiceClass = Java.Lang.Class.FromType(typeof(JobIntentServiceBoot));
@@ -52,7 +52,7 @@ namespace PCRDroid.Services
         }
 
         //Somente acorda o device, ao acordar se o dispositivo estiver cadastrado faz o outro serviço ficar o "full time"
-        protected override void OnHandleWork(Intent p0)
+        protected override void OnHandleWork(Intent intent)
         {
             try
             {

@@ -96,11 +96,11 @@ namespace PCRDroid.Util
                     });
 
                 // The created dialog is returned so the caller can dismiss it later.
-                AlertDialog bt = builder.Create();
+                AlertDialog dialog = builder.Create();
 
-                bt.Show();
+                dialog.Show();
 
-                return bt;
+                return dialog;
             }
             catch (Java.Lang.IllegalArgumentException ex)
             {
