@@ -1,5 +1,3 @@
-using Android.Util;
-using PCRMauiApp.Platforms.Android;
 
 namespace PCRMauiApp
 {

@@ -1,9 +1,5 @@
-using System.Security.Authentication;
 using Android.Gms.Extensions;
-using Android.Webkit;
-using Firebase;
 using Firebase.Messaging;
-using Newtonsoft.Json;
 
 namespace FCMAndroid.Services;
 

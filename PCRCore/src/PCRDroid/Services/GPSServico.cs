@@ -5,8 +5,6 @@ using Android.OS;
 using Android.Runtime;
 using AndroidX.LocalBroadcastManager.Content;
 using Microsoft.AppCenter.Crashes;
-using Microsoft.Extensions.Logging;
-using PCRDroid.Util;
 using System;
 
 

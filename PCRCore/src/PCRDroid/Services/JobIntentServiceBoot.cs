@@ -3,7 +3,6 @@ using Android.Content;
 using Android.OS;
 using AndroidX.Core.App;
 using Microsoft.AppCenter.Crashes;
-using PCRCore.Facades;
 using PCRDroid.Implementacoes.Storage;
 using System;
 using System.Collections.Generic;

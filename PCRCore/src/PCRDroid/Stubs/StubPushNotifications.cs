@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Firebase;
 using Firebase.Messaging;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Util;

@@ -6,7 +6,6 @@ using AndroidX.AppCompat.App;
 using Java.Lang;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Util;
-using PCRDroid.Interface.Fragments;
 
 namespace PCRDroid.Util
 {

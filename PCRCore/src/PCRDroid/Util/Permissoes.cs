@@ -1,10 +1,5 @@
 using Android.App;
 using Android.Content;
-using Android.Content.PM;
-using Android.OS;
-using AndroidX.Core.App;
-using AndroidX.Core.Content;
-using Android.Graphics;
 
 namespace PCRDroid.Util
 {

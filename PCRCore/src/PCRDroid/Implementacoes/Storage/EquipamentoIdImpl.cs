@@ -1,7 +1,6 @@
 using Android.App;
 using Android.OS;
 using Android.Provider;
-using Android.Telephony;
 using Android.Util;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Interfaces;

@@ -1,5 +1,4 @@
 using Android.App;
-using AndroidX.AppCompat.App;
 using PCRCore.Interfaces;
 using PCRCore.Util;
 using PCRDroid.Util;
