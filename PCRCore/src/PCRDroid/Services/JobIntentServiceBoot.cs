@@ -60,7 +60,7 @@ namespace PCRDroid.Services
                 PCRCore.BLL.Settings.SettingsManager.InicializaSettingsManager();
                 if (ConsultaStatusStorageDispositivo())
                 {
-                    Android.Content.Intent intentStart = new Android.Content.Intent(this, typeof(PCRService));
+                    Intent intentStart = new Intent(this, typeof(PCRService));
                     intentStart.SetAction(ConstantsAndroid.ACTION_START_SERVICE);
 
                     if (Build.VERSION.SdkInt >= BuildVersionCodes.O)

@@ -128,13 +128,13 @@ namespace PCRDroid.Services
             }
         }
 
-        private PCRDroid.Util.Parametros RecuperaParametros()
+        private Parametros RecuperaParametros()
         {
             try
             {
                 var storageProviderImpl = new PCRDroid.Implementacoes.Storage.StorageProviderImpl();
                 string chave = new Parametros().GetType().Name;
-                return storageProviderImpl.Recuperar<PCRDroid.Util.Parametros>(chave);
+                return storageProviderImpl.Recuperar<Parametros>(chave);
             }
             catch (Exception ex)
             {
