@@ -258,7 +258,7 @@ namespace PCRDroid.Services
         {
             var lista = FacadeStorageProvider.Recuperar<System.Collections.Generic.List<PCRCore.DTO.DispositivoDTO>>("listadedispositivo");
 
-            if (lista != null && (lista != null && lista.Count() > 0))
+            if (lista != null && lista.Count() > 0)
             {
                 return true;
             }
