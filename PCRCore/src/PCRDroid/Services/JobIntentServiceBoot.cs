@@ -3,7 +3,6 @@ using Android.Content;
 using Android.OS;
 using AndroidX.Core.App;
 using Microsoft.AppCenter.Crashes;
-using PCRCore.Facades;
 using PCRDroid.Implementacoes.Storage;
 using System;
 using System.Collections.Generic;
@@ -15,11 +14,11 @@ namespace PCRDroid.Services
     [Service(Exported =true, Name = "com.garrozo.pcr.JobIntentServiceBoot", Permission = "android.permission.BIND_JOB_SERVICE")]
     internal class JobIntentServiceBoot : JobIntentService
     {
-        static Context c;
+        static Context contexto;
 
         public static void EnqueueWork(Context context, Intent work)
         {
-            c = context;
+            contexto = context;
 
             // Pragmatically specify the intent to be triggered.
             Java.Lang.Class jobServiceClass = Java.Lang.Class.FromType(typeof(JobIntentServiceBoot));
@@ -52,7 +51,7 @@ namespace PCRDroid.Services
         }
 
         //Somente acorda o device, ao acordar se o dispositivo estiver cadastrado faz o outro serviço ficar o "full time"
-        protected override void OnHandleWork(Intent p0)
+        protected override void OnHandleWork(Intent intent)
         {
             try
             {
@@ -61,8 +60,8 @@ namespace PCRDroid.Services
                 PCRCore.BLL.Settings.SettingsManager.InicializaSettingsManager();
                 if (ConsultaStatusStorageDispositivo())
                 {
-                    Android.Content.Intent intentStart = new Android.Content.Intent(this, typeof(PCRService));
-                    intentStart.SetAction("com.garrozo.pcr.action.START_SERVICE");
+                    Intent intentStart = new Intent(this, typeof(PCRService));
+                    intentStart.SetAction(ConstantsAndroid.ACTION_START_SERVICE);
 
                     if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                     {

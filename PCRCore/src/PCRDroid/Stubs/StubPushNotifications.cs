@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Firebase;
 using Firebase.Messaging;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Util;
@@ -69,8 +68,6 @@ namespace PCRDroid.Stubs
         internal static NotificacaoDTO DadosNotificacaoDesativa()
         {
             Android.Util.Log.Debug("PCR", $"Dados Notificacao Desativa");
-
-            var data = FacadePushNotifications.DadosNotificacaoDesativa;
 
             return FacadePushNotifications.DadosNotificacaoDesativa;
         }

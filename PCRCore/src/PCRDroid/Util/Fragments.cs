@@ -6,7 +6,6 @@ using AndroidX.AppCompat.App;
 using Java.Lang;
 using Microsoft.AppCenter.Crashes;
 using PCRCore.Util;
-using PCRDroid.Interface.Fragments;
 
 namespace PCRDroid.Util
 {
@@ -19,8 +18,7 @@ namespace PCRDroid.Util
         private static FragmentTransaction GeraTransaction(AppCompatActivity activity)
         {
             FragmentManager fm = activity.FragmentManager;
-            FragmentTransaction FT = fm.BeginTransaction();
-            return FT;
+            return fm.BeginTransaction();
         }
 
         /// <summary>
@@ -204,9 +202,7 @@ namespace PCRDroid.Util
 
         internal static bool FragmentEstaNoTopo(Activity activity, string tag)
         {
-            string t = FragmentTopoTag(activity);
-
-            return t == tag;
+            return FragmentTopoTag(activity) == tag;
         }
 
         internal static string FragmentTopoTag(Activity activity)
