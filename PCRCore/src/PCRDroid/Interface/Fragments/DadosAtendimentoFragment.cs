@@ -98,19 +98,19 @@ namespace PCRDroid.Interface.Fragments {
             Intent serviceIntent = new Intent(Android.App.Application.Context, typeof(PCRService));
             switch (situacaoPCR) {
                 case EnumSituacaoPCR.EmAtendimento:
-                    serviceIntent.SetAction("com.garrozo.pcr.action.ACTION_SIM_TIMER");
+                    serviceIntent.SetAction(ConstantsAndroid.ACTION_SIM_TIMER);
                     break;
                 case EnumSituacaoPCR.ACaminho:
-                    serviceIntent.SetAction("com.garrozo.pcr.action.A_CAMINHO");
+                    serviceIntent.SetAction(ConstantsAndroid.ACTION_A_CAMINHO);
                     break;
                 case EnumSituacaoPCR.EstouNoLocal:
-                    serviceIntent.SetAction("com.garrozo.pcr.action.ESTOU_NO_LOCAL");
+                    serviceIntent.SetAction(ConstantsAndroid.ACTION_ESTOU_NO_LOCAL);
                     break;
                 case EnumSituacaoPCR.Encerrado:
-                    serviceIntent.SetAction("com.garrozo.pcr.action.FINALIZADO");
+                    serviceIntent.SetAction(ConstantsAndroid.ACTION_FINALIZADO);
                     break;
                 default:
-                    serviceIntent.SetAction("com.garrozo.pcr.action.START_SERVICE");
+                    serviceIntent.SetAction(ConstantsAndroid.ACTION_START_SERVICE);
                     break;
             }
             
