@@ -8,8 +8,6 @@ namespace PCRDroid.Util
             // the toast as is.
             texto = (texto != null && texto.Length > 180 ? texto.Substring(0, 180) : texto);
             Android.Widget.Toast toast = Android.Widget.Toast.MakeText(Android.App.Application.Context, texto, Android.Widget.ToastLength.Long);
-            // From Android 11 a text toast has no View.
-            toast.View?.FindViewById(Android.Resource.Id.Message);
             toast.Show();
         }
     }
